@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Level : MonoBehaviour {
+    public int minLevel;
+    public int maxLevel;
+    public float maxTimeInHouse = 5.0f;
+}
