@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using ExtensionMethods;
 
+public enum BirdAttack { Kamikaze }
+
 public class Bird : MonoBehaviour {
 	public BirdAttack attackWhenInSight;
 	Bunny bunny;

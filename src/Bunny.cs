@@ -12,6 +12,10 @@ using Holoville.HOTween.Core;
 using Holoville.HOTween;
 using ExtensionMethods;
 
+public enum BunnyMode { InMenu, InGame, InHouse, InMovie }
+public enum BunnyDirection { Left, Right }
+public enum SpeedStatus { Nothing, SlowDown, SpeedUp }
+
 public class Bunny : MonoBehaviour {
 	public float forcedXPos;
 	private Vector3 oldPos;

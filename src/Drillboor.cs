@@ -2,6 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum DrillboorDirection { Left, Right }
+
 public class Drillboor : MonoBehaviour {
 	public DrillboorDirection direction;
 	public float speed;

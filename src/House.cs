@@ -5,12 +5,14 @@ using UnityEngine;
 public enum HouseType {
 	Normal,
 	HasEndFuel,
-	HasAttack,
-	HasSchoorsteen,
+	Enemy,
+	Schoorsteen,
 	MustAvoidHouseOnLeft,
 	MustAvoidHouseOnRight,
 	HasSmoothedCarrot,
 	Corner,
+	Coin,
+	GoldenCarrot,
 	Undefined
 }
 

@@ -8,6 +8,8 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 
+public enum GameStatus { Intro, Playing, GameOver }
+
 public class Manager : Singleton<Manager> {
 
 	public int houseScenes = 3;

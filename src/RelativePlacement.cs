@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum PercentUse { ScreenWidth, ScreenHeight }
+
 public class RelativePlacement : MonoBehaviour {
 
 	public Vector2 percentSize;

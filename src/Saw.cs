@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public enum SawDirectionMode { LeftRight, UpDown }
+public enum SawDirection { Left, Right, Up, Down }
+
 public class Saw : MonoBehaviour {
 	public float pathSpeed;
 	public float speed = 0.05f;

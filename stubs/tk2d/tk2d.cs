@@ -1,0 +1,73 @@
+// Stand-in for the tk2d 2D toolkit: sprites, sliced and tiled sprites, text meshes, the camera, the
+// animator and buttons. No drawing: a sprite's placeholder size gives its renderer's bounds.
+using System.Linq;
+using UnityEngine;
+
+public class tk2dSpriteDefinition {
+	internal Vector3 size;
+	public Bounds GetUntrimmedBounds() => new Bounds(Vector3.zero, size);
+}
+
+public class tk2dBaseSprite : MonoBehaviour {
+	public int spriteId;
+	Color color_ = Color.white;
+	Vector3 scale_ = Vector3.one;
+	public Color color { get => color_; set => color_ = value; }
+	protected Renderer Rend => GetComponent<Renderer>() ?? gameObject.AddComponent<Renderer>();
+	public Vector3 scale { get => scale_; set { scale_ = value; Rend.meshScale = value; } }
+	public tk2dSpriteDefinition CurrentSprite => new tk2dSpriteDefinition { size = Rend.size };
+	public Bounds GetBounds() {
+		Vector3 s = Vector3.Scale(Rend.size, scale_);
+		return new Bounds(Vector3.zero, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
+	}
+	public Bounds GetUntrimmedBounds() => GetBounds();
+}
+
+public class tk2dSprite : tk2dBaseSprite { }
+
+/// <summary>Dimensions are in pixels, 100 to a world unit.</summary>
+public class tk2dSlicedSprite : tk2dBaseSprite {
+	Vector2 dimensions_ = new Vector2(100, 100);
+	public Vector2 dimensions { get => dimensions_; set { dimensions_ = value; Rend.size = new Vector3(value.x / 100, value.y / 100, Rend.size.z); } }
+}
+public class tk2dTiledSprite : tk2dBaseSprite {
+	Vector2 dimensions_ = new Vector2(100, 100);
+	public Vector2 dimensions { get => dimensions_; set { dimensions_ = value; Rend.size = new Vector3(value.x / 100, value.y / 100, Rend.size.z); } }
+}
+
+public class tk2dTextMesh : MonoBehaviour {
+	string text_ = "";
+	Color color_ = Color.white;
+	public Color color { get => color_; set => color_ = value; }
+	public string text { get => text_; set { if (value != text_) { text_ = value; System.Console.WriteLine("[text] " + name + ": " + (value ?? "").Replace("\n", " / ")); } } }
+}
+
+public class tk2dCamera : MonoBehaviour {
+	public float ZoomFactor = 1;
+	public static tk2dCamera Instance => Camera.main?.GetComponent<tk2dCamera>() ?? (tk2dCamera)FindObjectOfType(typeof(tk2dCamera));
+	/// <summary>The camera's view in world units, around the camera.</summary>
+	public Rect ScreenExtents {
+		get {
+			Bounds b = (GetComponent<Camera>() ?? Camera.main).ViewBounds();
+			return new Rect(b.min.x, b.min.y, b.size.x, b.size.y);
+		}
+	}
+}
+
+public class tk2dSpriteAnimator : MonoBehaviour {
+	public bool Playing = true;
+	public void Stop() { Playing = false; }
+	public void StopAndResetFrame() { Playing = false; }
+}
+
+/// <summary>An on-screen button: a click sends messageName to targetObject, unless its collider is off.</summary>
+public class tk2dButton : MonoBehaviour {
+	public GameObject targetObject;
+	public string messageName;
+	public bool Click() {
+		BoxCollider c = GetComponent<BoxCollider>();
+		if (!gameObject.activeInHierarchy || c != null && !c.enabled) return false;
+		targetObject.SendMessage(messageName);
+		return true;
+	}
+}
