@@ -45,7 +45,7 @@ namespace Holoville.HOTween
 				started = true;
 				from = property != null ? property.GetValue(target) : field.GetValue(target);
 			}
-			float t = duration > 0 ? (float)Math.Clamp((elapsed - p.delay) / duration, 0, 1) : 1;
+			float t = (float)Math.Clamp((elapsed - p.delay) / duration, 0, 1);
 			object value = Lerp(from, p.to, Ease(t));
 			if (property != null)
 				property.SetValue(target, value);
