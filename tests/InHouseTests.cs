@@ -70,4 +70,40 @@ public class InHouseTests : GameTest {
 		Assert.Equal(BunnyDirection.Left, bunny.direction);
 		Assert.True(bunny.rigidbody2D.velocity.x < 0);
 	}
+
+	[Fact]
+	public void SawTurnsAtItsPathEndAndPlatformsLetTheBunnyPassGoingUp() {
+		EnterHouse();
+		Saw saw = Find<Saw>("Saw");
+		Engine.Run(1.2f);
+		Assert.Equal(SawDirection.Left, saw.direction);
+		Collider2D platform = Find<Collider2D>("Platform");
+		Play("tap\nwait 0.1");
+		Assert.False(platform.enabled);
+		Engine.Run(0.6f);
+		Assert.True(platform.enabled);
+	}
+
+	[Fact]
+	public void DrillMovesAndShakesAndTheRuinPlankBreaksASecondAfterALanding() {
+		EnterHouse(3);
+		GameObject drill = GameObject.Find("Drill");
+		GameObject shatter = GameObject.Find("Shatter");
+		bool shaken = false;
+		for (int i = 0; i < 12; i++) {
+			Engine.Step();
+			shaken |= !shatter.activeSelf;
+		}
+		Assert.True(shaken && drill.transform.position.x < 3.5f);
+		Engine.Run(1.5f);
+		Assert.Equal(DrillboorDirection.Right, drill.GetComponent<Drillboor>().direction);
+		Bunny bunny = Find<Bunny>("Bunny");
+		bunny.transform.position = new Vector3(-1, -0.6f, 0);
+		Engine.Run(0.5f);
+		Assert.Equal(-0.7f, bunny.transform.position.y, 1);
+		Engine.Run(1);
+		Assert.False(Find<Collider2D>("RuinPlank").enabled);
+		Engine.Run(1);
+		Assert.True(bunny.transform.position.y < -1.5f);
+	}
 }
