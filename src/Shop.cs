@@ -23,8 +23,8 @@ public class Shop : MonoBehaviour {
 		voucherInput.defaultValue = string.Empty;
 		voucherInput.label = "If you have a voucher you can redeem it for coins";
 		voucherInput.ShowDialog();
-		voucherInput.onOK += VoucherOK;
-		voucherInput.onCancel += VoucherCancel;
+		voucherInput.onOK = VoucherOK;
+		voucherInput.onCancel = VoucherCancel;
 	}
 
 	public void RestoreClick() {

@@ -64,10 +64,13 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 public class tk2dButton : MonoBehaviour {
 	public GameObject targetObject;
 	public string messageName;
-	public bool Click() {
-		BoxCollider c = GetComponent<BoxCollider>();
-		if (!gameObject.activeInHierarchy || c != null && !c.enabled) return false;
-		targetObject.SendMessage(messageName);
+}
+/// <summary>Host side: presses a button. An extension, so that a "Click" message never reaches it.</summary>
+public static class tk2dButtonPress {
+	public static bool Click(this tk2dButton b) {
+		BoxCollider c = b.GetComponent<BoxCollider>();
+		if (!b.gameObject.activeInHierarchy || c != null && !c.enabled) return false;
+		b.targetObject.SendMessage(b.messageName);
 		return true;
 	}
 }
