@@ -13,6 +13,7 @@ public static partial class Scenes {
 		Engine.RegisterScene("InHouse1", () => InHouse(1));
 		Engine.RegisterScene("InHouse2", () => InHouse(2));
 		Engine.RegisterScene("InHouse3", () => InHouse(3));
+		ConversationalistPrefab();
 	}
 
 	/// <summary>Makes an object with its components; a size gives it a placeholder renderer.</summary>
