@@ -90,5 +90,34 @@ public static partial class Scenes {
 		like.Get<PowerLiker>().fallbackURL = "https://www.facebook.example/bunnysanta";
 
 		main.shop = MenuShop(cam);
+		MenuDecor(cam);
+	}
+
+	/// <summary>The menu's screen-fitted backdrops, falling stars, bell and map alert; a shake on the camera.</summary>
+	static void MenuDecor(GameObject cam) {
+		cam.AddComponent<CameraShake>();
+		GameObject back = Make("Backdrop", null, 0, 0, 1, 6.4f, typeof(PowerStretch), typeof(PowerTileScaler), typeof(ScrollScript));
+		back.Get<PowerStretch>().stretchOverScreenWidth = true;
+		back.Get<ScrollScript>().speed = 0.05f;
+		Make("Hills", null, 0, -2.2f, 9.6f, 2, typeof(ScrollPositioner)).Get<ScrollPositioner>().target = cam.transform;
+		Make("Sky", null, 0, 0, 1, 1, typeof(tk2dSprite), typeof(Stretch2DSprite));
+		GameObject snow = Make("Snow", null, 0, -3, 0, 0, typeof(tk2dTiledSprite), typeof(Stretch2DTiledSprite));
+		snow.Get<tk2dTiledSprite>().dimensions = new Vector2(100, 40);
+		snow.Get<Stretch2DTiledSprite>().stretchWidth = true;
+		RelativePlacement logo = Make("Logo", null, 0, 2, 1, 1, typeof(tk2dSprite), typeof(RelativePlacement)).Get<RelativePlacement>();
+		logo.percentSize = new Vector2(0.004f, 0.003f);
+		logo.useForHeight = PercentUse.ScreenHeight;
+		Stars stars = Make("Stars", null, 0, 0, 0, 0, typeof(Stars)).Get<Stars>();
+		stars.starPrototypes = new[] { Engine.MakePrefab(Make("Star", null, 0, 0, 0.2f, 0.2f, typeof(tk2dSprite))) };
+		stars.speed = 1;
+		Make("Bell", null, 3.5f, 1.5f, 0.6f, 0.6f, typeof(tk2dSprite), typeof(BoxCollider2D), typeof(SpriteButton));
+
+		Alert alert = Make("MapAlert", null, 0, 0, 0, 0, typeof(Alert), typeof(KaartAlert)).Get<Alert>();
+		alert.window = Make("MapWindow", alert.gameObject, 0, 0, 4, 2.5f, typeof(tk2dSprite));
+		alert.bodyTM = Text<TextMesh>("MapText", alert.window, 0, 0.4f);
+		alert.text = "Pick your city on the map and fly Santa over its roofs";
+		alert.lineLength = 20;
+		Button("MapYes", alert.window, -1, -0.8f, alert.gameObject, "Yes");
+		Button("MapNo", alert.window, 1, -0.8f, alert.gameObject, "No");
 	}
 }

@@ -37,6 +37,7 @@ public class RelativePlacement : MonoBehaviour {
 		lever = GetLever(useForHeight);
 		
 		scale.y = percentSize.y * lever;
+		transform.localScale = scale;
 	}
 	
 	// Update is called once per frame
