@@ -99,7 +99,9 @@ public static partial class Scenes {
 		GameObject back = Make("Backdrop", null, 0, 0, 1, 6.4f, typeof(PowerStretch), typeof(PowerTileScaler), typeof(ScrollScript));
 		back.Get<PowerStretch>().stretchOverScreenWidth = true;
 		back.Get<ScrollScript>().speed = 0.05f;
-		Make("Hills", null, 0, -2.2f, 9.6f, 2, typeof(ScrollPositioner)).Get<ScrollPositioner>().target = cam.transform;
+		ScrollPositioner hills = Make("Hills", null, 0, -2.2f, 9.6f, 2, typeof(ScrollPositioner)).Get<ScrollPositioner>();
+		hills.target = cam.transform;
+		hills.speed = 0.1f;
 		Make("Sky", null, 0, 0, 1, 1, typeof(tk2dSprite), typeof(Stretch2DSprite));
 		GameObject snow = Make("Snow", null, 0, -3, 0, 0, typeof(tk2dTiledSprite), typeof(Stretch2DTiledSprite));
 		snow.Get<tk2dTiledSprite>().dimensions = new Vector2(100, 40);
@@ -110,7 +112,8 @@ public static partial class Scenes {
 		Stars stars = Make("Stars", null, 0, 0, 0, 0, typeof(Stars)).Get<Stars>();
 		stars.starPrototypes = new[] { Engine.MakePrefab(Make("Star", null, 0, 0, 0.2f, 0.2f, typeof(tk2dSprite))) };
 		stars.speed = 1;
-		Make("Bell", null, 3.5f, 1.5f, 0.6f, 0.6f, typeof(tk2dSprite), typeof(BoxCollider2D), typeof(SpriteButton));
+		Make("Bell", null, 3.5f, 1.5f, 0, 0, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SpriteButton))
+			.Get<SpriteRenderer>().sprite = new Sprite { name = "Bell", bounds = new Bounds(Vector3.zero, new Vector3(0.6f, 0.6f, 0)) };
 
 		Alert alert = Make("MapAlert", null, 0, 0, 0, 0, typeof(Alert), typeof(KaartAlert)).Get<Alert>();
 		alert.window = Make("MapWindow", alert.gameObject, 0, 0, 4, 2.5f, typeof(tk2dSprite));
