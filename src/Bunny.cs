@@ -177,6 +177,13 @@ public class Bunny : MonoBehaviour {
 								// Int Range excludes the upper bound, giving 0 to houseScenes−1.
 								s.goesToHouseNumber = UnityEngine.Random.Range(0, Singleton<Manager>.Instance.houseScenes);
 							}
+							if (manager.shouldShowSchoorsteenInstructies) {
+								manager.shouldShowSchoorsteenInstructies = false;
+								isShowingInstructions = true;
+								StartCoroutine(SlowDown());
+								game.schoorsteenInstructions.callback = delegate { StartCoroutine(SpeedUp()); };
+								game.schoorsteenInstructions.Fade(true);
+							}
 						} else if (hit.transform.gameObject.layer == 12) {
 							hit.transform.gameObject.collider2D.isTrigger = true;
 							ElfFuel fuel = hit.transform.GetComponent<ElfFuel>();
