@@ -267,6 +267,7 @@ namespace UnityEngine {
 			Time.deltaTime = Time.timeScale / 60f;
 			Time.time += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
+			Starts();
 			fixedTime += frameDelta;
 			while (fixedTime >= Time.fixedDeltaTime - 1e-6f) {
 				fixedTime -= Time.fixedDeltaTime;
@@ -277,8 +278,7 @@ namespace UnityEngine {
 			}
 			Time.deltaTime = frameDelta;
 			Input.Dispatch();
-			foreach (Component c in ActiveComponents().ToList())
-				if (c is MonoBehaviour m && !m.started && !m.destroyed && m.gameObject.activeInHierarchy && m.enabled_) { m.started = true; Send(m, "Start", null); }
+			Starts();
 			Broadcast("Update", c => c is MonoBehaviour m && m.started);
 			RunCoroutines(Normal);
 			Broadcast("LateUpdate", c => c is MonoBehaviour m && m.started);
@@ -290,6 +290,11 @@ namespace UnityEngine {
 			Input.Advance();
 			if (pendingLoad != null) { string n = pendingLoad; pendingLoad = null; LoadNow(n); }
 			if (additiveLoads.Count > 0) { List<string> l = additiveLoads.ToList(); additiveLoads.Clear(); foreach (string n in l) LoadNow(n, true); }
+		}
+		/// <summary>Start, before the first physics step or Update of a newly active script.</summary>
+		static void Starts() {
+			foreach (Component c in ActiveComponents().ToList())
+				if (c is MonoBehaviour m && !m.started && !m.destroyed && m.gameObject.activeInHierarchy && m.enabled_) { m.started = true; Send(m, "Start", null); }
 		}
 		internal static List<string> additiveLoads = new List<string>();
 		public static void Run(float seconds) { for (int n = (int)Math.Round(seconds * 60); n > 0 && !quitting; n--) Step(); }
