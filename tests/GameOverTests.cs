@@ -90,10 +90,13 @@ public class GameOverTests : FlightTest {
 		HZIncentivizedAd.fetch("default");
 		Play("click StartGame");
 		RunOutOfFuel();
-		Assert.Null(GameObject.Find("ReplaySpotlight"));
 		Assert.Equal(3, SaveFile.current.amountOfCoins);
 		Play("click InstantReplay");
 		Assert.Contains("[play] no button InstantReplay", Out);
+		Play("click Retry\nwait 1.5\nclick StartGame");
+		RunOutOfFuel();
+		Assert.True(Find<BoxCollider>("InstantReplay").enabled);
+		Assert.Null(GameObject.Find("ReplaySpotlight"));
 	}
 
 	[Fact]
