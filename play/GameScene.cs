@@ -114,7 +114,6 @@ public static partial class Scenes {
 		birdHouse.endingLevel = 1;
 		Child(birdHouse, "Bird", 0, 1, 3, 0.6f, 0.4f, true, typeof(tk2dSprite), typeof(Bird));
 		houses.startHousesLeft = houses.startHousesRight = all;
-		Obstacles(houses);
 
 		// What the camera shows over the flight: score, fuel, level-up, the start panel.
 		ScoreUpdater score = Make("ScoreUpdater", cam, 0, 0, 0, 0, typeof(ScoreUpdater)).Get<ScoreUpdater>();

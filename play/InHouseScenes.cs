@@ -84,10 +84,4 @@ public static partial class Scenes {
 			p.count = Text<TextMesh>(prefabs[i].name + "Count", icon, 0.4f, -0.3f);
 		}
 	}
-
-	/// <summary>Adds the obstacle houses to the Game scene's house lists.</summary>
-	static void Obstacles(Houses houses) { }
-
-	/// <summary>Adds the power-up icons to the Game scene's start panel.</summary>
-	static void PowerUpIcons(GameObject startPanel, PowerUpInventory inventory) { }
 }
