@@ -38,6 +38,7 @@ public class GameTests : FlightTest {
 
 	[Fact]
 	public void FirstFlightShowsTheElfThenHoldFliesAndReleaseLevels() {
+		// A minimal dialogue box prefab, standing in for the Intro builder's until that is merged.
 		Engine.Build(() => {
 			GameObject c = Scenes.Make("Conversationalist", null, 0, 0, 0, 0, typeof(ConversationalistBehaviour));
 			Scenes.Make("Box", c, 0, 0, 0, 0, typeof(tk2dSlicedSprite));
