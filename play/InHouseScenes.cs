@@ -87,7 +87,4 @@ public static partial class Scenes {
 
 	/// <summary>Adds the obstacle houses to the Game scene's house lists.</summary>
 	static void Obstacles(Houses houses) { }
-
-	/// <summary>Adds the power-up icons to the Game scene's start panel.</summary>
-	static void PowerUpIcons(GameObject startPanel, PowerUpInventory inventory) { }
 }
