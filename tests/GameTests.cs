@@ -38,14 +38,6 @@ public class GameTests : FlightTest {
 
 	[Fact]
 	public void FirstFlightShowsTheElfThenHoldFliesAndReleaseLevels() {
-		// A minimal dialogue box prefab, standing in for the Intro builder's until that is merged.
-		Engine.Build(() => {
-			GameObject c = Scenes.Make("Conversationalist", null, 0, 0, 0, 0, typeof(ConversationalistBehaviour));
-			Scenes.Make("Box", c, 0, 0, 0, 0, typeof(tk2dSlicedSprite));
-			Scenes.Make("continue", c, 0, 0, 0.1f, 0.1f, typeof(tk2dSprite));
-			Scenes.Make("ok", c, 0, 0, 0.1f, 0.1f, typeof(tk2dSprite));
-			Engine.RegisterPrefab("Conversationalist", Engine.MakePrefab(c));
-		});
 		Load("Game");
 		Play("click StartGame\nwait 7\ntap\nwait 2\ntap\nwait 2\ntap\nwait 1");
 		Assert.Contains("[label] Elf: Keep flying low", Out);

@@ -78,7 +78,7 @@ namespace UnityEngine {
 			if (!c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled_)) Send(c, "OnEnable", null);
 		}
 		internal static void ActiveChanged(GameObject g, bool nowActive) {
-			foreach (GameObject o in Tree(g, true).ToList())
+			foreach (GameObject o in g.transform.children.SelectMany(c => Tree(c.gameObject, true)).Prepend(g).ToList())
 				foreach (Component c in o.components.ToList()) {
 					if (nowActive) { if (!c.awake) Wake(c); else if (!(c is Behaviour b) || b.enabled_) Send(c, "OnEnable", null); }
 					else {

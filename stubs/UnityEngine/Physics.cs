@@ -32,7 +32,7 @@ namespace UnityEngine {
 		public float angularVelocity, mass = 1, gravityScale = 1;
 		public bool isKinematic;
 		internal Vector2 force;
-		public void AddForce(Vector2 f) { force += f; }
+		public void AddForce(Vector2 f) { if (gameObject.activeInHierarchy) force += f; }
 	}
 
 	public class Collision2D {
