@@ -42,6 +42,7 @@ public static partial class Scenes {
 		bunny.backdrop1 = backdrop1;
 		bunny.backdrop2 = backdrop2;
 		bunny.backdropColor = backdropColor;
+		Make("DistanceBlocker", root, 0, 0, 0, 0, typeof(DistanceBlocker)).Get<DistanceBlocker>().bunny = bunny;
 		bunny.topCloud1 = Make("TopCloud1", root, 0, 2.6f, 9.6f, 1);
 		bunny.topCloud2 = Make("TopCloud2", root, 0, 2.9f, 9.6f, 0.8f);
 		bunny.topCloudColor = Make("TopCloudColor", root, 0, 3.2f, 9.6f, 0.5f);

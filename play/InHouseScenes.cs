@@ -7,7 +7,8 @@ public static partial class Scenes {
 
 	static void InHouse(int n) {
 		GameObject root = Make("In House Root", null, 0, 0, 0, 0, typeof(InHouse), typeof(SaveKeeper));
-		Camera().transform.parent = root.transform;
+		GameObject cam = Camera();
+		cam.transform.parent = root.transform;
 		Sound("jump", root);
 		Sound("hit", root);
 		Make("Floors", root, 0, -3, 9.6f, 0.4f, typeof(BoxCollider2D));
@@ -25,6 +26,11 @@ public static partial class Scenes {
 		bunny.rigidbody2D.mass = 2;
 		bunny.holder = Make("holder", b, 0, 0, 0.8f, 0.8f, typeof(tk2dSprite));
 		bunny.holder.SetActive(false);
+		SmoothFollow follow = cam.AddComponent<SmoothFollow>();
+		follow.target = b.transform;
+		follow.minPos = new Vector2(-1, 0);
+		follow.maxPos = new Vector2(1, 0);
+		follow.followSpeed = 40;
 
 		LevelsManager levels = Make("Levels", root, 0, 0, 0, 0, typeof(LevelsManager)).Get<LevelsManager>();
 		for (int i = 0; i < 2; i++) {

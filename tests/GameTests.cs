@@ -50,6 +50,7 @@ public class GameTests : FlightTest {
 		Assert.True(B.transform.position.y > 0.3f);
 		Assert.True(M.currentFuel < 1);
 		Assert.Equal(B.transform.position.x, Camera.main.transform.position.x, 3);
+		Assert.Equal(B.transform.position, GameObject.Find("DistanceBlocker").transform.position);
 		Assert.InRange(GameObject.Find("BackDrop1").transform.position.y, -0.49f, Camera.main.transform.position.y - 0.51f);
 		Assert.Equal(B.transform.position.x, GameObject.Find("TopCloud1").transform.position.x, 3);
 		Assert.Equal(0, B.rigidbody2D.velocity.y, 3);

@@ -106,4 +106,20 @@ public class InHouseTests : GameTest {
 		Engine.Run(1);
 		Assert.True(bunny.transform.position.y < -1.5f);
 	}
+
+	[Fact]
+	public void CameraFollowsTheBunnyWithinItsBoundsAndZoomsByItsSpeed() {
+		EnterHouse();
+		Transform cam = Camera.main.transform;
+		Engine.Run(0.5f);
+		Assert.Equal(-1, cam.position.x, 3);
+		Engine.Run(1.1f);
+		Assert.InRange(cam.position.x, -0.9f, Find<Bunny>("Bunny").transform.position.x);
+		Engine.Run(1.5f);
+		Assert.Equal(1, cam.position.x, 3);
+		Assert.Equal(0, cam.position.y);
+		Find<Bunny>("Bunny").gameObject.AddComponent<Rigidbody>().velocity = new Vector3(40, 0, 0);
+		Engine.Run(0.5f);
+		Assert.Equal(0.9f, Camera.main.GetComponent<tk2dCamera>().ZoomFactor, 3);
+	}
 }
