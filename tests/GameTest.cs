@@ -41,7 +41,9 @@ public abstract class GameTest : IDisposable {
 
 	protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
+	/// <summary>A script that threw (the engine prints it and goes on, as Unity does) fails the test.</summary>
 	public void Dispose() {
 		Console.SetOut(stdout);
+		Assert.DoesNotContain("[error]", Out);
 	}
 }
