@@ -156,6 +156,7 @@ public static partial class Scenes {
 		Button("Retry", gameOver.gameObject, -1.5f, -1.2f, game.gameObject, "Retry");
 		Button("Back", gameOver.gameObject, 0, -1.2f, game.gameObject, "Back");
 		Button("Share", gameOver.gameObject, 1.5f, -1.2f, game.gameObject, "Share");
+		Button("Leaderboard", gameOver.gameObject, 2.5f, 1.5f, game.gameObject, "ScoreKaart");
 		GameObject replayGo = Make("InstantReplay", gameOver.gameObject, 0, -0.3f, 0, 0, typeof(tk2dSlicedSprite), typeof(BoxCollider), typeof(tk2dButton), typeof(InstantReplay));
 		replayGo.Get<tk2dSlicedSprite>().dimensions = new Vector2(200, 50);
 		replayGo.Get<tk2dButton>().targetObject = replayGo;

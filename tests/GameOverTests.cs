@@ -23,6 +23,8 @@ public class GameOverTests : FlightTest {
 		Engine.Run(5);
 		Assert.True(Find<tk2dTextMesh>("OutOfFuel").color.a <= 0);
 		Assert.True(Find<TextMesh>("Delivered").color.a >= 0.99f);
+		Play("click Leaderboard");
+		Assert.Contains("[leaderboard] 56", Out);
 
 		Play("click Retry\nwait 1.5\nclick StartGame");
 		Assert.Equal(2, Out.Split("[scene] Game").Length - 1);
