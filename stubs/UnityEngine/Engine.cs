@@ -34,7 +34,6 @@ namespace UnityEngine {
 		internal static bool quitting;
 		internal static int loadedLevel;
 		internal static string loadedLevelName;
-		public static Action EndOfFrame;
 
 		public static void RegisterScene(string name, Action builder) { if (!scenes.ContainsKey(name)) sceneOrder.Add(name); scenes[name] = builder; }
 		public static void RegisterPrefab(string name, Object prefab) { prefabs[name] = prefab; }
@@ -53,7 +52,7 @@ namespace UnityEngine {
 		public static void Reset() {
 			foreach (GameObject g in roots.SelectMany(r => Tree(r, false)).ToList()) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
 			roots.Clear(); coroutines.Clear(); destroyQueue.Clear(); prefabs.Clear();
-			pendingLoad = null; building = null; quitting = false; EndOfFrame = null;
+			pendingLoad = null; building = null; quitting = false;
 			Time.Reset(); Input.Reset(); GUI.Reset(); Physics2D.Reset(); Screen.width = 960; Screen.height = 640; Screen.dpi = 160;
 		}
 
@@ -117,7 +116,6 @@ namespace UnityEngine {
 					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
 			return methods[(t, name)] = m;
 		}
-		internal static bool Has(Component c, string name) => Method(c.GetType(), name) != null;
 		internal static void Send(Component c, string name, object arg) {
 			MethodInfo m = Method(c.GetType(), name);
 			if (m == null || c.destroyed) return;
@@ -143,7 +141,6 @@ namespace UnityEngine {
 			return co;
 		}
 		internal static void StopCoroutines(MonoBehaviour m) { foreach (Coroutine c in coroutines.Where(c => c.owner == (object)m)) c.done = true; }
-		internal static IEnumerator Later(MonoBehaviour m, string method, float t) { yield return new WaitForSeconds(t); Send(m, method, null); }
 		static void Resume(Coroutine co) {
 			if (co.done) return;
 			bool more;
@@ -286,7 +283,6 @@ namespace UnityEngine {
 			GUI.Frame(() => Broadcast("OnGUI", c => c is MonoBehaviour m && m.started));
 			RunCoroutines(co => co.wait is WaitForEndOfFrame);
 			foreach ((Object o, float at) d in destroyQueue.Where(d => d.at <= Time.time + 1e-5f).ToList()) { destroyQueue.Remove(d); DestroyNow(d.o); }
-			EndOfFrame?.Invoke();
 			Input.Advance();
 			if (pendingLoad != null) { string n = pendingLoad; pendingLoad = null; LoadNow(n); }
 			if (additiveLoads.Count > 0) { List<string> l = additiveLoads.ToList(); additiveLoads.Clear(); foreach (string n in l) LoadNow(n, true); }

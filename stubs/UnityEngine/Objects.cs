@@ -25,18 +25,11 @@ namespace UnityEngine {
 		public override string ToString() => name;
 
 		public static void Destroy(Object o, float t = 0) { if (o != null) Engine.QueueDestroy(o, t); }
-		public static void DestroyImmediate(Object o) { if (o != null) Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) {
 			GameObject g = o as GameObject ?? (o as Component)?.gameObject;
 			if (g != null) g.transform.root.gameObject.keep = true;
 		}
 		public static Object Instantiate(Object original) => Engine.Clone(original);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object o = Engine.Clone(original);
-			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-			t.position = position; t.rotation = rotation;
-			return o;
-		}
 		public static Object FindObjectOfType(Type type) => Engine.ActiveComponents().FirstOrDefault(type.IsInstanceOfType);
 		public static Object[] FindObjectsOfType(Type type) => Engine.ActiveComponents().Where(type.IsInstanceOfType).ToArray();
 	}
@@ -82,7 +75,6 @@ namespace UnityEngine {
 		public void SendMessage(string method, object arg = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) {
 			foreach (Component c in components.ToArray()) Engine.Send(c, method, arg);
 		}
-		public void SendMessage(string method, SendMessageOptions o) => SendMessage(method, null, o);
 		public void BroadcastMessage(string method, object arg = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) {
 			foreach (GameObject g in Engine.Tree(this, true).ToList()) g.SendMessage(method, arg, o);
 		}
@@ -135,7 +127,6 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this);
-		public void Invoke(string method, float time) => StartCoroutine(Engine.Later(this, method, time));
 	}
 
 	public class Transform : Component, IEnumerable {
@@ -159,7 +150,6 @@ namespace UnityEngine {
 		}
 		static float Div(float a, float b, float keep) => b == 0 ? keep : a / b;
 		public Transform root => parent_ == null ? this : parent_.root;
-		public int childCount => children.Count;
 		public IEnumerator GetEnumerator() => children.Where(c => !c.destroyed).ToList().GetEnumerator();
 
 		public Vector3 localPosition { get => localPosition_; set => localPosition_ = value; }
@@ -180,6 +170,5 @@ namespace UnityEngine {
 		}
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 	}
 }

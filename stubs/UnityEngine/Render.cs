@@ -47,7 +47,6 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public bool orthographic = true;
 		public float orthographicSize = 3.2f;
-		public Color backgroundColor;
 		public static Camera main => Engine.ActiveComponents().OfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
 		internal Bounds ViewBounds() {
 			tk2dCamera tk = GetComponent<tk2dCamera>();
@@ -80,7 +79,7 @@ namespace UnityEngine {
 	public static class AudioListener { public static float volume = 1; }
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public bool mute, loop;
+		public bool mute;
 		public float pitch = 1, volume = 1;
 		public void Play() { if (!mute && AudioListener.volume > 0) Console.WriteLine("[sound] " + name); }
 		public void PlayOneShot(AudioClip c, float volumeScale = 1) { if (!mute && AudioListener.volume > 0) Console.WriteLine("[sound] " + name + (c != null ? ": " + c.name : "")); }

@@ -75,7 +75,7 @@ namespace UnityEngine {
 						string[] p = line.Split('\t');
 						if (p.Length != 3) continue;
 						string v = Unescape(p[2]);
-						values[Unescape(p[0])] = p[1] == "i" ? int.Parse(v) : p[1] == "f" ? (object)float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : v;
+						values[Unescape(p[0])] = p[1] == "i" ? int.Parse(v) : v;
 					}
 				return values;
 			}
@@ -91,18 +91,13 @@ namespace UnityEngine {
 			return b.ToString();
 		}
 		public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : def;
-		public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out object v) && v is float f ? f : def;
 		public static string GetString(string key, string def = "") => Values.TryGetValue(key, out object v) && v is string s ? s : def;
 		public static void SetInt(string key, int v) => Values[key] = v;
-		public static void SetFloat(string key, float v) => Values[key] = v;
 		public static void SetString(string key, string v) => Values[key] = v;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteAll() => Values.Clear();
 		/// <summary>Drops what is held in memory, so the next read comes from the file (a new start).</summary>
 		public static void Reload() => values = null;
 		public static void Save() {
-			File.WriteAllLines(Path, Values.Select(p => Escape(p.Key) + "\t" + (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t"
-				+ Escape(p.Value is float f ? f.ToString(System.Globalization.CultureInfo.InvariantCulture) : p.Value.ToString())));
+			File.WriteAllLines(Path, Values.Select(p => Escape(p.Key) + "\t" + (p.Value is int ? "i" : "s") + "\t" + Escape(p.Value.ToString())));
 		}
 	}
 
