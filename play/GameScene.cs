@@ -106,8 +106,8 @@ public static partial class Scenes {
 		for (int i = -1; i <= 1; i++) {
 			Make("Coin", coins, i * 0.5f, 0, 0.3f, 0.3f, typeof(tk2dSprite), typeof(BoxCollider2D), typeof(Coin)).Get<BoxCollider2D>().isTrigger = true;
 		}
-		Child(coin, "MagnetPickup", 0, 0, 3, 0.4f, 0.4f, true, typeof(tk2dSprite), typeof(PowerUpPickup)).Get<PowerUpPickup>().toActivate =
-			Engine.MakePrefab(Make("Magnet", null, 0, 0, 0, 0, typeof(Magnet)));
+		GameObject magnet = Engine.MakePrefab(Make("Magnet", null, 0, 0, 0, 0, typeof(Magnet)));
+		Child(coin, "MagnetPickup", 0, 0, 3, 0.4f, 0.4f, true, typeof(tk2dSprite), typeof(PowerUpPickup)).Get<PowerUpPickup>().toActivate = magnet;
 
 		Child(Kind("EnemyHouse", HouseType.Enemy, 2, 2, 8), "Spikes", 0, 0, 1.15f, 1, 0.3f, false, typeof(tk2dSprite)).tag = "BasicEnemy";
 		House birdHouse = Kind("BirdHouse", HouseType.Enemy, 2, 2, 6);
@@ -140,7 +140,7 @@ public static partial class Scenes {
 		Button("StartGame", startPanel, 0, -0.5f, startPanel, "StartGame");
 		game.hand = Make("Hand", startPanel, 0.5f, -0.8f, 0.4f, 0.4f, typeof(tk2dSprite));
 		game.hand.SetActive(false);
-		PowerUpIcons(startPanel, inventory);
+		PowerUpIcons(startPanel, inventory, magnet);
 
 		game.schoorsteenInstructions = Spotlight("SchoorsteenInstructions", cam, Make("Arrow", null, 0, 0.5f, 0.5f, 0.5f, typeof(tk2dSprite)));
 		game.schoorsteenInstructions.allowClose = false;

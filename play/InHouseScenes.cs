@@ -70,9 +70,8 @@ public static partial class Scenes {
 		}
 	}
 
-	/// <summary>The start panel's power-up icons, with the Magnet and Radar power-up prefabs they start.</summary>
-	static void PowerUpIcons(GameObject startPanel, PowerUpInventory inventory) {
-		GameObject magnet = Engine.MakePrefab(Make("Magnet", null, 0, 0, 0, 0, typeof(Magnet)));
+	/// <summary>The start panel's power-up icons for the Magnet and the Radar, with the Radar prefab.</summary>
+	static void PowerUpIcons(GameObject startPanel, PowerUpInventory inventory, GameObject magnet) {
 		Radar radar = Engine.MakePrefab(Make("Radar", null, 0, 0, 0, 0, typeof(Radar))).Get<Radar>();
 		radar.maxArrows = 3;
 		radar.prototype = Make("RadarArrow", radar.gameObject, 0, 0, 0.4f, 0.2f, typeof(tk2dSprite), typeof(RadarArrow)).Get<RadarArrow>();
