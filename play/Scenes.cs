@@ -9,7 +9,7 @@ public static partial class Scenes {
 		Engine.RegisterScene("Menu", Menu);
 		Engine.RegisterScene("Intro", Intro);
 		Engine.RegisterScene("Game", Game);
-		Engine.RegisterScene("CityPicker", () => { });
+		Engine.RegisterScene("CityPicker", () => Make("SaveKeeper", null, 0, 0, 0, 0, typeof(SaveKeeper)));
 		Engine.RegisterScene("InHouse1", () => InHouse(1));
 		Engine.RegisterScene("InHouse2", () => InHouse(2));
 		Engine.RegisterScene("InHouse3", () => InHouse(3));

@@ -17,6 +17,7 @@ namespace UnityEngine {
 		internal IEnumerator routine;
 		internal object wait;
 		internal float until;
+		internal int frame;
 		internal bool done;
 	}
 
@@ -52,7 +53,7 @@ namespace UnityEngine {
 		public static void Reset() {
 			foreach (GameObject g in roots.SelectMany(r => Tree(r, false)).ToList()) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
 			roots.Clear(); coroutines.Clear(); destroyQueue.Clear(); prefabs.Clear();
-			pendingLoad = null; building = null; quitting = false;
+			pendingLoad = null; building = null; quitting = false; fixedTime = 0; additiveLoads.Clear();
 			Time.Reset(); Input.Reset(); GUI.Reset(); Physics2D.Reset(); Screen.width = 960; Screen.height = 640; Screen.dpi = 160;
 		}
 
@@ -128,9 +129,9 @@ namespace UnityEngine {
 			}
 			if (r is IEnumerator e2 && c is MonoBehaviour mb) StartCoroutine(mb, e2);
 		}
-		static void Broadcast(string name, Func<Component, bool> filter = null) {
+		static void Broadcast(string name, Func<Component, bool> filter = null, object arg = null) {
 			foreach (Component c in ActiveComponents().ToList())
-				if (!c.destroyed && c.gameObject.activeInHierarchy && (filter == null || filter(c))) Send(c, name, null);
+				if (!c.destroyed && c.gameObject.activeInHierarchy && (filter == null || filter(c))) Send(c, name, arg);
 		}
 
 		// ---- coroutines ----
@@ -147,6 +148,7 @@ namespace UnityEngine {
 			try { more = co.routine.MoveNext(); } catch (Exception e) { Console.WriteLine("[error] coroutine of " + co.owner.GetType().Name + ": " + e); more = false; }
 			if (!more) { co.done = true; return; }
 			co.wait = co.routine.Current;
+			co.frame = Time.frameCount;
 			if (co.wait is WaitForSeconds w) co.until = Time.time + w.seconds;
 		}
 		static void RunCoroutines(Func<Coroutine, bool> ready) {
@@ -162,8 +164,8 @@ namespace UnityEngine {
 			WaitForEndOfFrame _ => false,
 			WaitForFixedUpdate _ => false,
 			Coroutine inner => inner.done,
-			WWW www => www.isDone,
-			_ => true
+			WWW www => www.isDone && Time.frameCount > co.frame,
+			_ => Time.frameCount > co.frame
 		};
 
 		// ---- cloning ----
@@ -189,15 +191,16 @@ namespace UnityEngine {
 			foreach (Component c in src.components.Skip(1).Where(c => !c.destroyed)) {
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.gameObject = g; g.components.Add(n); map[c] = n;
+				if (c is Behaviour b) ((Behaviour)n).enabled_ = b.enabled_;
 			}
 			foreach (Transform ch in src.transform.children.Where(c => !c.destroyed)) CloneTree(ch.gameObject, g.transform, map, made);
 			return g;
 		}
 		static readonly Assembly stubs = typeof(Engine).Assembly;
 		static IEnumerable<FieldInfo> Fields(Type t) {
-			for (Type k = t; k != typeof(Component) && k != typeof(Behaviour) && k != typeof(MonoBehaviour) && k != null; k = k.BaseType)
+			for (Type k = t; k != typeof(Component) && k != typeof(Behaviour) && k != typeof(MonoBehaviour) && k != typeof(Transform) && k != null; k = k.BaseType)
 				foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && (f.IsPublic || k.Assembly == stubs || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized) yield return f;
+					if (!f.IsInitOnly && (f.IsPublic || k.Assembly == stubs) && !f.IsNotSerialized) yield return f;
 		}
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map) {
 			foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, CopyValue(f.GetValue(from), map));
@@ -302,7 +305,7 @@ namespace UnityEngine {
 			quitting = true;
 		}
 		public static bool HasQuit => quitting;
-		public static void Pause(bool paused) => Broadcast("OnApplicationPause", c => { Send(c, "OnApplicationPause", paused); return false; });
+		public static void Pause(bool paused) => Broadcast("OnApplicationPause", null, paused);
 		public static IEnumerable<GameObject> Objects => ActiveObjects();
 	}
 }

@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public class ExecuteInEditMode : Attribute { }
-	public class SerializeField : Attribute { }
 
 	public class Object {
 		internal bool destroyed;

@@ -39,13 +39,11 @@ namespace UnityEngine {
 		public Collider2D collider;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
-		public Rigidbody2D rigidbody => collider.body;
 	}
 
 	public struct RaycastHit2D {
 		public Collider2D collider;
-		public Vector2 point;
-		public float distance, fraction;
+		public float distance;
 		public Transform transform => collider != null ? collider.transform : null;
 		public static implicit operator bool(RaycastHit2D h) => h.collider != null;
 	}
@@ -128,7 +126,7 @@ namespace UnityEngine {
 					lo = Math.Max(lo, Math.Min(t1, t2)); hi = Math.Min(hi, Math.Max(t1, t2));
 				}
 				if (miss || lo > hi || lo > distance) continue;
-				yield return new RaycastHit2D { collider = c, distance = lo, point = origin + d * lo, fraction = float.IsInfinity(distance) ? 0 : lo / distance };
+				yield return new RaycastHit2D { collider = c, distance = lo };
 			}
 		}
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) =>

@@ -45,7 +45,6 @@ namespace UnityEngine {
 	}
 
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 3.2f;
 		public static Camera main => Engine.ActiveComponents().OfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
 		internal Bounds ViewBounds() {
@@ -82,7 +81,7 @@ namespace UnityEngine {
 		public bool mute;
 		public float pitch = 1, volume = 1;
 		public void Play() { if (!mute && AudioListener.volume > 0) Console.WriteLine("[sound] " + name); }
-		public void PlayOneShot(AudioClip c, float volumeScale = 1) { if (!mute && AudioListener.volume > 0) Console.WriteLine("[sound] " + name + (c != null ? ": " + c.name : "")); }
+		public void PlayOneShot(AudioClip c, float volumeScale = 1) => Play();
 	}
 
 	public class ParticleSystem : Component { public bool enableEmission = true; }

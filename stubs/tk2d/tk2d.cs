@@ -11,13 +11,12 @@ public class tk2dSpriteDefinition {
 public class tk2dBaseSprite : MonoBehaviour {
 	public int spriteId;
 	Color color_ = Color.white;
-	Vector3 scale_ = Vector3.one;
 	public Color color { get => color_; set => color_ = value; }
 	protected Renderer Rend => GetComponent<Renderer>() ?? gameObject.AddComponent<Renderer>();
-	public Vector3 scale { get => scale_; set { scale_ = value; Rend.meshScale = value; } }
+	public Vector3 scale { get => Rend.meshScale; set => Rend.meshScale = value; }
 	public tk2dSpriteDefinition CurrentSprite => new tk2dSpriteDefinition { size = Rend.size };
 	public Bounds GetBounds() {
-		Vector3 s = Vector3.Scale(Rend.size, scale_);
+		Vector3 s = Vector3.Scale(Rend.size, scale);
 		return new Bounds(Vector3.zero, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
 	}
 	public Bounds GetUntrimmedBounds() => GetBounds();
@@ -39,7 +38,7 @@ public class tk2dTextMesh : MonoBehaviour {
 	string text_ = "";
 	Color color_ = Color.white;
 	public Color color { get => color_; set => color_ = value; }
-	public string text { get => text_; set { if (value != text_) { text_ = value; System.Console.WriteLine("[text] " + name + ": " + (value ?? "").Replace("\n", " / ")); } } }
+	public string text { get => text_; set { if (value != text_) { text_ = value; Show.Text(this, value); } } }
 }
 
 public class tk2dCamera : MonoBehaviour {
