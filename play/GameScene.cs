@@ -182,4 +182,24 @@ public static partial class Scenes {
 		g.SetActive(false);
 		return g.Get<SpotlightFocus>();
 	}
+
+	/// <summary>The start panel's power-up icons for the Magnet and the Radar, with the Radar prefab.</summary>
+	static void PowerUpIcons(GameObject startPanel, PowerUpInventory inventory, GameObject magnet) {
+		Radar radar = Engine.MakePrefab(Make("Radar", null, 0, 0, 0, 0, typeof(Radar))).Get<Radar>();
+		radar.maxArrows = 3;
+		radar.prototype = Make("RadarArrow", radar.gameObject, 0, 0, 0.4f, 0.2f, typeof(tk2dSprite), typeof(RadarArrow)).Get<RadarArrow>();
+		radar.prototype.icon = Make("FuelIcon", radar.prototype.gameObject, 0.3f, 0, 0.2f, 0.2f, typeof(tk2dSprite));
+		radar.prototype.speed = 5;
+		radar.prototype.gameObject.SetActive(false);
+		Alert alert = ShopAlert("NoItemAlert", startPanel, "NoItemClose");
+		GameObject[] prefabs = { magnet, radar.gameObject };
+		for (int i = 0; i < 2; i++) {
+			GameObject icon = Button(prefabs[i].name, Make(prefabs[i].name + "Slot", startPanel, -1 + 2 * i, -1.5f, 0, 0), 0, 0, null, "Activate");
+			PowerUpClickPickup p = icon.AddComponent<PowerUpClickPickup>();
+			p.inventory = inventory;
+			p.toActivate = prefabs[i];
+			p.alert = alert;
+			p.count = Text<TextMesh>(prefabs[i].name + "Count", icon, 0.4f, -0.3f);
+		}
+	}
 }
