@@ -99,7 +99,7 @@ public static partial class Scenes {
 		fuel.totalAmountOfFuel = 0.3f;
 		ElfFuel elfFuel = Child(fuel, "ElfFuel", 12, 0, 3.5f, 0.5f, 0.5f, true, typeof(tk2dSprite), typeof(ElfFuel), typeof(CarrotsYouCouldHaveManager)).Get<ElfFuel>();
 		elfFuel.increase = 0.3f;
-		elfFuel.starPrototypes = new[] { Engine.MakePrefab(Make("Star", null, 0, 0, 0.2f, 0.2f, typeof(tk2dSprite))) };
+		elfFuel.starPrototypes = new[] { StarPrefab() };
 
 		House coin = Kind("CoinHouse", HouseType.Coin, 2, 2, 8);
 		GameObject coins = Child(coin, "Coins", 0, 0, 1.6f, 1.6f, 0.4f, true);

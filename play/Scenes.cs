@@ -32,6 +32,9 @@ public static partial class Scenes {
 		return g;
 	}
 
+	/// <summary>A small star sprite that falls or shines.</summary>
+	static GameObject StarPrefab() => Engine.MakePrefab(Make("Star", null, 0, 0, 0.2f, 0.2f, typeof(tk2dSprite)));
+
 	public static T Get<T>(this GameObject g) where T : Component => g.GetComponent<T>();
 
 	/// <summary>An on-screen button that sends message to target when pressed.</summary>
@@ -111,7 +114,7 @@ public static partial class Scenes {
 		logo.percentSize = new Vector2(0.004f, 0.003f);
 		logo.useForHeight = PercentUse.ScreenHeight;
 		Stars stars = Make("Stars", null, 0, 0, 0, 0, typeof(Stars)).Get<Stars>();
-		stars.starPrototypes = new[] { Engine.MakePrefab(Make("Star", null, 0, 0, 0.2f, 0.2f, typeof(tk2dSprite))) };
+		stars.starPrototypes = new[] { StarPrefab() };
 		stars.speed = 1;
 		Make("Bell", null, 3.5f, 1.5f, 0, 0, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SpriteButton))
 			.Get<SpriteRenderer>().sprite = new Sprite { name = "Bell", bounds = new Bounds(Vector3.zero, new Vector3(0.6f, 0.6f, 0)) };

@@ -65,18 +65,19 @@ namespace UnityEngine {
 				if (rb.angularVelocity != 0) { Vector3 e = rb.transform.eulerAngles; e.z += rb.angularVelocity * dt; rb.transform.eulerAngles = e; }
 			}
 			List<Collider2D> all = Colliders();
+			Dictionary<Collider2D, Rigidbody2D> body = all.ToDictionary(c => c, c => c.body);
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-			foreach (Collider2D a in all.Where(c => c.body != null)) {
+			foreach (Collider2D a in all.Where(c => body[c] != null)) {
 				foreach (Collider2D b in all) {
-					if (a.destroyed || b.destroyed || a == b || a.body == b.body || !a.enabled || !b.enabled || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
-					if (b.body != null && now.Contains((b, a))) continue;
+					if (a.destroyed || b.destroyed || a == b || body[a] == body[b] || !a.enabled || !b.enabled || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
+					if (body[b] != null && now.Contains((b, a))) continue;
 					Bounds x = a.bounds, y = b.bounds;
 					float dx = Math.Min(x.max.x - y.min.x, y.max.x - x.min.x), dy = Math.Min(x.max.y - y.min.y, y.max.y - x.min.y);
 					if (dx < -Touch || dy < -Touch) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
-					Rigidbody2D ra = a.body;
+					Rigidbody2D ra = body[a];
 					if (!trigger) {
-						if (ra.isKinematic && (b.body == null || b.body.isKinematic)) continue;
+						if (ra.isKinematic && (body[b] == null || body[b].isKinematic)) continue;
 						if (dx > 0 && dy > 0 && !ra.isKinematic) Separate(ra, x, y, dx, dy);
 					} else if (dx < 0 || dy < 0) continue;
 					now.Add((a, b));

@@ -26,12 +26,10 @@ public class tk2dSprite : tk2dBaseSprite { }
 
 /// <summary>Dimensions are in pixels, 100 to a world unit.</summary>
 public class tk2dSlicedSprite : tk2dBaseSprite {
-	Vector2 dimensions_ = new Vector2(100, 100);
-	public Vector2 dimensions { get => dimensions_; set { dimensions_ = value; Rend.size = new Vector3(value.x / 100, value.y / 100, Rend.size.z); } }
+	public Vector2 dimensions { get => new Vector2(Rend.size.x * 100, Rend.size.y * 100); set => Rend.size = new Vector3(value.x / 100, value.y / 100, Rend.size.z); }
 }
 public class tk2dTiledSprite : tk2dBaseSprite {
-	Vector2 dimensions_ = new Vector2(100, 100);
-	public Vector2 dimensions { get => dimensions_; set { dimensions_ = value; Rend.size = new Vector3(value.x / 100, value.y / 100, Rend.size.z); } }
+	public Vector2 dimensions { get => new Vector2(Rend.size.x * 100, Rend.size.y * 100); set => Rend.size = new Vector3(value.x / 100, value.y / 100, Rend.size.z); }
 }
 
 public class tk2dTextMesh : MonoBehaviour {
