@@ -7,10 +7,11 @@ public static partial class Scenes {
 	static void ConversationalistPrefab() => Engine.Build(() => {
 		GameObject c = Make("Conversationalist", null, 0, -1.6f, 0, 0, typeof(ConversationalistBehaviour));
 		c.Get<ConversationalistBehaviour>().textStyle = new GUIStyle();
-		Make("Box", c, 0, 0, 0, 0, typeof(tk2dSlicedSprite)).Get<tk2dSlicedSprite>().dimensions = new Vector2(156, 50);
-		Make("continue", c, 0.7f, -0.2f, 0.05f, 0.05f, typeof(tk2dSprite));
-		Make("ok", c, 0.7f, -0.2f, 0.05f, 0.05f, typeof(tk2dSprite));
-		c.transform.localScale = new Vector3(6, 6, 1);
+		GameObject box = Make("Box", c, 0, 0, 0, 0, typeof(tk2dSlicedSprite));
+		box.Get<tk2dSlicedSprite>().dimensions = new Vector2(156, 72);
+		Make("continue", box, 0.7f, -0.2f, 0.05f, 0.05f, typeof(tk2dSprite));
+		Make("ok", box, 0.7f, -0.2f, 0.05f, 0.05f, typeof(tk2dSprite));
+		c.transform.localScale = new Vector3(4, 4, 1);
 		Engine.RegisterPrefab("Conversationalist", Engine.MakePrefab(c));
 	});
 

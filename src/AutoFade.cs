@@ -1,6 +1,6 @@
 /*
  * Fades the screen out to a colour, loads a level, then fades back in. Fading is true from the call
- * until the fade-in ends.
+ * until the fade-in ends; a call while Fading is ignored.
  */
 using UnityEngine;
 using System.Collections;
@@ -13,6 +13,9 @@ public class AutoFade : MonoBehaviour {
 	public Color color;
 
 	public static void LoadLevel(string level, float fadeOutTime, float fadeInTime, Color color) {
+		if (Fading) {
+			return;
+		}
 		if (instance == null) {
 			instance = new GameObject("AutoFade").AddComponent<AutoFade>();
 			DontDestroyOnLoad(instance.gameObject);

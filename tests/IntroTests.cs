@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,25 @@ public class IntroTests : GameTest {
 		Assert.Equal(ConversationalistStatus.WaitingForNewText, Conversationalist.Instance.status);
 		Play("tap\nwait 8\ntap\nwait 8");
 		Assert.Equal(new[] { 4, 8, 12 }, LabelLines());
+	}
+
+	T Field<T>(string name) => (T)typeof(Conversationalist).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Conversationalist.Instance);
+
+	[Fact]
+	public void TheBoxAndItsPageFitEachScreenAndItsButtonsCollapseWithIt() {
+		Talk("Elf: hello");
+		Play("wait 2");
+		GameObject box = Field<GameObject>("box"), ok = Field<GameObject>("btnOK");
+		foreach (string screen in new[] { "1280 720", "640 480", "960 640" }) {
+			Play("screen " + screen);
+			float w = 3.2f * Screen.width / Screen.height;
+			foreach (Bounds b in new[] { box.renderer.bounds, ok.renderer.bounds }) {
+				Assert.True(b.min.x >= -w && b.max.x <= w && b.min.y >= -3.2f && b.max.y <= 3.2f, screen);
+			}
+			Assert.True(Field<Rect>("lblRect").height >= 4 * Field<Vector2>("sizeOfLabel").y, screen);
+		}
+		Play("tap\nwait 1");
+		Assert.Equal(0, ok.renderer.bounds.size.y);
 	}
 
 	[Fact]

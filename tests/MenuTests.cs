@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -41,12 +42,13 @@ public class MenuTests : GameTest {
 	[InlineData("Play", "Game")]
 	[InlineData("City", "CityPicker")]
 	[InlineData("Intro", "Intro")]
-	public void ButtonsFadeToTheirScenes(string button, string scene) {
+	public void ButtonsFadeToTheirScenesAndASecondPressLoadsNothing(string button, string scene) {
 		StartMenu();
-		Play("click " + button);
+		Play("click " + button + "\nwait 0.2\nclick Play");
 		Assert.True(AutoFade.Fading);
 		Engine.Run(0.6f);
 		Assert.Equal(scene, Application.loadedLevelName);
+		Assert.Equal(2, Out.Split('\n').Count(l => l.StartsWith("[scene]")));
 		Engine.Run(0.5f);
 		Assert.False(AutoFade.Fading);
 	}
