@@ -15,12 +15,15 @@ public static partial class Scenes {
 		game.levelupSound = Sound("LevelUp", null);
 		game.maxLevelUpDistance = 25;
 
-		// Backdrops ride with the camera and scroll their textures; clouds are moved by the bunny.
+		// Backdrops ride with the camera and scroll their textures, the hills by the flight; clouds are moved by the bunny.
 		GameObject backdrop1 = Make("BackDrop1", cam, 0, -0.5f, 9.6f, 4, typeof(ScrollScript));
 		GameObject backdrop2 = Make("BackDrop2", cam, 0, -1.5f, 9.6f, 3, typeof(ScrollScript));
 		backdrop1.Get<ScrollScript>().speed = 0.01f;
 		backdrop2.Get<ScrollScript>().speed = 0.03f;
 		GameObject backdropColor = Make("BackDropColor", cam, 0, 0, 9.6f, 6.4f);
+		ScrollPositioner hills = Make("Hills", cam, 0, -2.2f, 9.6f, 2, typeof(ScrollPositioner)).Get<ScrollPositioner>();
+		hills.target = cam.transform;
+		hills.speed = 0.1f;
 
 		// The bunny, its sleigh and the gift it throws.
 		GameObject bunnyGo = Make("Bunny", root, 0, 0, 0.6f, 0.5f, typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bunny));
@@ -72,7 +75,6 @@ public static partial class Scenes {
 			house.houseType = type;
 			house.priority = priority;
 			house.startingLevel = house.endingLevel = -1;
-			house.next = house.prev = all;
 			GameObject balconies = Make("Balconies", house.gameObject, 0, 0, 0, 0, typeof(RandomBalkon));
 			balconies.Get<RandomBalkon>().balkonIDs = new[] { 40, 41, 42 };
 			Make("Balkon", balconies, -w / 4, 0, 0.4f, 0.2f, typeof(tk2dSprite));
@@ -133,7 +135,7 @@ public static partial class Scenes {
 		fuelBar.fillThing.dimensions = new Vector2(26, 198);
 
 		GameObject startPanel = Make("GameIntro", cam, 0, 0, 0, 0, typeof(GameIntro));
-		PowerUpInventory inventory = Make("PowerUpInventory", startPanel, 0, -2, 0, 0, typeof(PowerUpInventory)).Get<PowerUpInventory>();
+		PowerUpInventory inventory = Make("PowerUpInventory", startPanel, 0, 0, 0, 0, typeof(PowerUpInventory)).Get<PowerUpInventory>();
 		inventory.vink = Make("vink", inventory.gameObject, 0, 0, 0.3f, 0.3f, typeof(tk2dSprite));
 		inventory.vinkOffset = new Vector3(0.3f, 0.3f, -0.1f);
 		startPanel.Get<GameIntro>().inventory = inventory;
@@ -190,6 +192,7 @@ public static partial class Scenes {
 		radar.prototype = Make("RadarArrow", radar.gameObject, 0, 0, 0.4f, 0.2f, typeof(tk2dSprite), typeof(RadarArrow)).Get<RadarArrow>();
 		radar.prototype.icon = Make("FuelIcon", radar.prototype.gameObject, 0.3f, 0, 0.2f, 0.2f, typeof(tk2dSprite));
 		radar.prototype.speed = 5;
+		radar.prototype.rotOffset = 180;
 		radar.prototype.gameObject.SetActive(false);
 		Alert alert = ShopAlert("NoItemAlert", startPanel, "NoItemClose");
 		GameObject[] prefabs = { magnet, radar.gameObject };

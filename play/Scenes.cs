@@ -103,9 +103,6 @@ public static partial class Scenes {
 		GameObject back = Make("Backdrop", null, 0, 0, 1, 6.4f, typeof(PowerStretch), typeof(PowerTileScaler), typeof(ScrollScript));
 		back.Get<PowerStretch>().stretchOverScreenWidth = true;
 		back.Get<ScrollScript>().speed = 0.05f;
-		ScrollPositioner hills = Make("Hills", null, 0, -2.2f, 9.6f, 2, typeof(ScrollPositioner)).Get<ScrollPositioner>();
-		hills.target = cam.transform;
-		hills.speed = 0.1f;
 		Make("Sky", null, 0, 0, 1, 1, typeof(tk2dSprite), typeof(Stretch2DSprite));
 		GameObject snow = Make("Snow", null, 0, -3, 0, 0, typeof(tk2dTiledSprite), typeof(Stretch2DTiledSprite));
 		snow.Get<tk2dTiledSprite>().dimensions = new Vector2(100, 40);

@@ -53,6 +53,7 @@ public class GameTests : FlightTest {
 		Assert.Equal(B.transform.position, GameObject.Find("DistanceBlocker").transform.position);
 		Assert.InRange(GameObject.Find("BackDrop1").transform.position.y, -0.49f, Camera.main.transform.position.y - 0.51f);
 		Assert.Equal(B.transform.position.x, GameObject.Find("TopCloud1").transform.position.x, 3);
+		Assert.NotEqual(0, Find<Renderer>("Hills").material.mainTextureOffset.x);
 		Assert.Equal(0, B.rigidbody2D.velocity.y, 3);
 		Play("wait 1");
 		Assert.True(B.transform.eulerAngles.z < 1 || B.transform.eulerAngles.z > 359);
@@ -113,7 +114,9 @@ public class GameTests : FlightTest {
 		Fly();
 		Random.seed = 5;
 		Travel(20);
+		Engine.Step();
 		House[] row = Houses.sharedHouses.houses.ToArray();
+		Assert.All(row, h => Assert.DoesNotContain(h, h.next.Concat(h.prev)));
 		Assert.All(row.Zip(row.Skip(1)), p => Assert.Equal(p.First.renderer.bounds.max.x, p.Second.renderer.bounds.min.x, 3));
 		float x = Camera.main.transform.position.x;
 		Assert.InRange(row.First().transform.position.x, x - 10, x - 4.8f);

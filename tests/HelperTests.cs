@@ -76,10 +76,8 @@ public class HelperTests : GameTest {
 		cam.GetComponent<CameraShake>().shake = 0.3f;
 		Play("wait 0.1");
 		Assert.NotEqual(new Vector3(0, 0, -10), cam.position);
-		Assert.NotEqual(0, Find<Renderer>("Hills").material.mainTextureOffset.x);
 		Play("wait 0.3");
 		Assert.Equal(new Vector3(0, 0, -10), cam.position);
-		Assert.Equal(0, Find<Renderer>("Hills").material.mainTextureOffset.x);
 	}
 
 	[Fact]

@@ -18,7 +18,10 @@ public class ChimneyAndPowerUpTests : FlightTest {
 
 	[Fact]
 	public void ChimneyPullsTheBunnyIntoAHouseAndTheFlightGoesOnAboveIt() {
-		Fly();
+		Random.seed = 1;
+		PlayerPrefs.SetInt("shouldShowSchoorsteenInstructies", 1);
+		Load("Game");
+		Play("click StartGame\nwait 7\ntap\nwait 2\ntap\nwait 2\ntap\nwait 1\nclick StartGame");
 		Schoorsteen chimney = DropOnChimney(0);
 		Assert.Contains("[scene] " + M.currentHouseSceneName, Out);
 		Assert.False(M.mainGameRoot.activeSelf);
@@ -60,7 +63,7 @@ public class ChimneyAndPowerUpTests : FlightTest {
 		Play("click Magnet");
 		PowerUpInventory inventory = Find<PowerUpInventory>("PowerUpInventory");
 		Assert.Equal("Magnet", inventory.currentPowerUpName);
-		Assert.Equal(GameObject.Find("MagnetSlot").transform.localPosition + inventory.vinkOffset, inventory.vink.transform.localPosition);
+		Assert.Equal(GameObject.Find("MagnetSlot").transform.position + inventory.vinkOffset, inventory.vink.transform.position);
 		Play("click StartGame");
 		Assert.Equal(0, SaveFile.current.PowerUpByName("Magnet").amount);
 		Assert.Equal(M.mainGameRoot.transform, M.currentPowerup.transform.parent);
@@ -85,6 +88,9 @@ public class ChimneyAndPowerUpTests : FlightTest {
 		Assert.Single(radar.arrows);
 		Assert.Equal(fuel, radar.arrows[0].followingObject);
 		Assert.Equal(Camera.main.transform, radar.transform.parent);
+		Engine.Run(1);
+		Vector2 arrow = radar.arrows[0].transform.position, icon = ((Vector2)radar.arrows[0].icon.transform.position - arrow).normalized, toFuel = ((Vector2)fuel.transform.position - arrow).normalized;
+		Assert.True(icon.x * toFuel.x + icon.y * toFuel.y > 0.9f);
 		Object.Destroy(fuel);
 		Engine.Run(0.1f);
 		Assert.Empty(radar.arrows);

@@ -41,7 +41,9 @@ public class tk2dTextMesh : MonoBehaviour {
 
 public class tk2dCamera : MonoBehaviour {
 	public float ZoomFactor = 1;
-	public static tk2dCamera Instance => Camera.main?.GetComponent<tk2dCamera>() ?? (tk2dCamera)FindObjectOfType(typeof(tk2dCamera));
+	static tk2dCamera instance;
+	/// <summary>The camera found first, kept while it lives, active or not.</summary>
+	public static tk2dCamera Instance => instance != null ? instance : instance = Camera.main?.GetComponent<tk2dCamera>() ?? (tk2dCamera)FindObjectOfType(typeof(tk2dCamera));
 	/// <summary>The camera's view in world units, around the camera.</summary>
 	public Rect ScreenExtents {
 		get {
