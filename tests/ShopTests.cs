@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -91,10 +92,8 @@ public class ShopTests : GameTest {
 		Assert.Equal("There has been an error :( Is the voucher already used?", shop.voucherAlert.text);
 		Assert.Equal(50, SaveFile.current.amountOfCoins);
 
-		// A third redeem sends a new voucher once: its coins, and no error after them.
-		Play("click VoucherClose\nwait 1\nclick Redeem\nwait 1.2");
-		shop.voucherInput.currentValue = "GIFT2";
-		Play("click OK\nwait 1.2");
+		// A third redeem, the old code erased, sends the new voucher alone, once: its coins, and no error after them.
+		Play("click VoucherClose\nwait 1\nclick Redeem\nwait 1.2" + string.Concat(Enumerable.Repeat("\nkey Backspace", 5)) + "\ntype GIFT2\nclick OK\nwait 1.2");
 		Assert.Equal(80, SaveFile.current.amountOfCoins);
 		Assert.Equal("30 coins have been sucessfully added!", shop.voucherAlert.text);
 	}

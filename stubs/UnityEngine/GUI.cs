@@ -75,6 +75,7 @@ namespace UnityEngine {
 		public static string TextField(Rect r, string text, int maxLength, GUIStyle style) {
 			string name = nextName; nextName = "";
 			if (Event.current.type == EventType.MouseDown && r.Contains(Event.current.mousePosition)) focused = name;
+			if (Input.GetKeyDown(KeyCode.Backspace) && focused == name && text.Length > 0) text = text.Substring(0, text.Length - 1);
 			if (typed != null) {
 				focused = name;
 				text = (text + typed).Length > maxLength ? (text + typed).Substring(0, maxLength) : text + typed;

@@ -14,7 +14,7 @@ namespace UnityEngine {
 		internal static void Reset() { time = deltaTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
-	public enum KeyCode { None, Space, Escape }
+	public enum KeyCode { None, Space, Escape, Backspace }
 
 	public static class Input {
 		static HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
