@@ -7,13 +7,13 @@ public abstract class FlightTest : GameTest {
 	protected static Manager M => Manager.Instance;
 	protected static Bunny B => Bunny.sharedBunny;
 
-	/// <summary>The Game scene with a save past its first time and the chimney hint, started with StartGame.</summary>
-	protected void Fly() {
+	/// <summary>The Game scene with a save past the chimney hint, started with StartGame; in a first game, after the elf's taps.</summary>
+	protected void Fly(bool firstGame = false) {
 		Random.seed = 1;
-		SaveFile.current = new SaveFile { firstTime = false };
+		SaveFile.current = new SaveFile { firstTime = firstGame };
 		PlayerPrefs.SetInt("shouldShowSchoorsteenInstructies", 1);
 		Load("Game");
-		Play("click StartGame");
+		Play(firstGame ? "click StartGame\nwait 7\ntap\nwait 2\ntap\nwait 2\ntap\nwait 1\nclick StartGame" : "click StartGame");
 	}
 
 	/// <summary>A copy of the house kind, moved so that its child lies at the given point.</summary>

@@ -18,10 +18,7 @@ public class ChimneyAndPowerUpTests : FlightTest {
 
 	[Fact]
 	public void ChimneyPullsTheBunnyIntoAHouseAndTheFlightGoesOnAboveIt() {
-		Random.seed = 1;
-		PlayerPrefs.SetInt("shouldShowSchoorsteenInstructies", 1);
-		Load("Game");
-		Play("click StartGame\nwait 7\ntap\nwait 2\ntap\nwait 2\ntap\nwait 1\nclick StartGame");
+		Fly(true);
 		Schoorsteen chimney = DropOnChimney(0);
 		Assert.Contains("[scene] " + M.currentHouseSceneName, Out);
 		Assert.False(M.mainGameRoot.activeSelf);
