@@ -113,8 +113,8 @@ public static partial class Scenes {
 
 		Child(Kind("EnemyHouse", HouseType.Enemy, 2, 2, 8), "Spikes", 0, 0, 1.15f, 1, 0.3f, false, typeof(tk2dSprite)).tag = "BasicEnemy";
 		House birdHouse = Kind("BirdHouse", HouseType.Enemy, 2, 2, 6);
-		birdHouse.startingLevel = -1;
-		birdHouse.endingLevel = 1;
+		birdHouse.startingLevel = 1;
+		birdHouse.endingLevel = -1;
 		Child(birdHouse, "Bird", 0, 1, 3, 0.6f, 0.4f, true, typeof(tk2dSprite), typeof(Bird));
 		houses.startHousesLeft = houses.startHousesRight = all;
 

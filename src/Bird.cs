@@ -8,6 +8,7 @@ public enum BirdAttack { Kamikaze }
 public class Bird : MonoBehaviour {
 	public BirdAttack attackWhenInSight;
 	Bunny bunny;
+	bool inSight;
 	public float speed = 0.1f;
 
 	// Use this for initialization
@@ -89,7 +90,8 @@ public class Bird : MonoBehaviour {
 		RaycastHit2D hit = Physics2D.CircleCast(pos, 1, new Vector2(0.1f,0.1f), 0.1f, layerMask);
 		
 		
-		if(hit.transform != null){
+		if(hit.transform != null && !inSight){
+			inSight = true;
 			InSight();
 		}
 	}

@@ -33,7 +33,7 @@ public class CharacterTalkShaker : MonoBehaviour {
 
 	public void Swallow(ConversationalistStatus status) {
 
-		if(status == ConversationalistStatus.Talking ) {
+		if(status == ConversationalistStatus.Talking && !shaking) {
 			
 			StartCoroutine(Shake());
 			

@@ -52,7 +52,7 @@ public class GameOver : MonoBehaviour {
 		
 		StartCoroutine(RefreshScore());
 		
-		TweenParms parms = new TweenParms().Prop("localScale",new Vector3(1f,1f,1f)).Ease(EaseType.EaseInOutSine).Delay(1f).OnComplete(Complete);
+		TweenParms parms = new TweenParms().Prop("localScale",new Vector3(1f,1f,1f)).Ease(EaseType.EaseInOutSine).Delay(1f).OnComplete(delegate(){ AdCheck(); Complete(); });
 		HOTween.To(transform, 0.5f,parms);
 	}
 	
@@ -76,8 +76,6 @@ public class GameOver : MonoBehaviour {
 	}
 	
 	void Complete(){
-		AdCheck();
-		
 		if(callback_ != null){ 
 			callback_();
 			callback_ = null;

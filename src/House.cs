@@ -44,13 +44,13 @@ public class House : MonoBehaviour {
 		bool result = true;
 		
 		if(startingLevel != -1){
-			if(startingLevel < Manager.Instance.currentLevel){
+			if(startingLevel > Manager.Instance.currentLevel){
 				result = false;
 			}
 		}
 		
 		if(endingLevel != -1){
-			if(endingLevel > Manager.Instance.currentLevel){
+			if(endingLevel < Manager.Instance.currentLevel){
 				result = false;
 			}
 		}

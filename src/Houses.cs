@@ -432,13 +432,13 @@ public class Houses : MonoBehaviour
                     tr = t;
                     break;
                 }
-                spr = tr.GetComponent<tk2dSprite>();
+                spr = tr != null ? tr.GetComponent<tk2dSprite>() : null;
                 if (spr == null)
                 {
                     tk2dTiledSprite sprTiled = h.GetComponent<tk2dTiledSprite>();
                     if (sprTiled == null)
                     {
-                        sprTiled = tr.GetComponent<tk2dTiledSprite>();
+                        sprTiled = tr != null ? tr.GetComponent<tk2dTiledSprite>() : null;
                         if (sprTiled != null)
                         {
                             return sprTiled.renderer.bounds;

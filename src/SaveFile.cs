@@ -31,7 +31,7 @@ public class SaveFile {
 	}
 
 	public Clothe BoughtSpriteID(int id) {
-		Clothe c = clothes.Find(c => { return c.spriteID == id;});
+		Clothe c = clothes.Find(clothe => { return clothe.spriteID == id;});
 		return c;
 	}
 

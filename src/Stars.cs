@@ -53,7 +53,8 @@ public class Stars : MonoBehaviour {
 			s.transform.localPosition = objPos;
 			
 			
-			if (objPos.y < Random.Range(-.8f,-1f)){
+			if (objPos.y < Random.Range(-.8f,-1f) && !s.shrinking){
+				s.shrinking = true;
 				deleteQueue.Add(s);
 			}
 		}
@@ -73,4 +74,6 @@ public class Star : MonoBehaviour {
 	public float count = 0;
 
 	public float randomPos;
+
+	public bool shrinking;
 }

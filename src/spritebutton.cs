@@ -35,7 +35,7 @@ public class SpriteButton : MonoBehaviour {
 				mouseDown = false;
 
 				if (downSprite == null) {
-					gameObject.renderer.material.color = oldDownColor;
+					SetColor(oldDownColor);
 				} else {
 					sr.sprite = upSprite;
 				}

@@ -60,6 +60,17 @@ public class GameOverTests : FlightTest {
 	}
 
 	[Fact]
+	public void ABirdWithTheBunnyInSightTurnsOnceAsItDives() {
+		Fly();
+		Engine.Run(1);
+		Transform bird = Put("BirdHouse", "Bird", B.transform.position + new Vector3(0.3f, 0.9f, 0)).transform;
+		Engine.Run(0.15f);
+		Assert.Equal(20, bird.eulerAngles.z, 1);
+		Engine.Run(0.25f);
+		Assert.Equal(0, bird.eulerAngles.z, 1);
+	}
+
+	[Fact]
 	public void EachThirdGameOverShowsAnInterstitialUnlessNoAds() {
 		Fly();
 		for (int i = 1; i <= 6; i++) {
@@ -83,6 +94,7 @@ public class GameOverTests : FlightTest {
 		Assert.NotNull(GameObject.Find("ReplaySpotlight"));
 		Play("tap\nclick InstantReplay\nwait 1.5");
 		Assert.Equal(!noAds, Out.Contains("[ads] rewarded video"));
+		Assert.Equal(noAds ? 0 : 1, M.adTimesDied);
 		Assert.Equal(2, Out.Split("[scene] Game").Length - 1);
 		Assert.Equal(GameStatus.Intro, M.gameStatus);
 		Assert.Equal(2, M.score);

@@ -147,6 +147,26 @@ public class GameTests : FlightTest {
 	}
 
 	[Fact]
+	public void AHouseKindIsUsedFromItsStartingLevelThroughItsEndingLevel() {
+		Fly();
+		House bird = Houses.sharedHouses.startHousesRight.Find(h => h.name == "BirdHouse");
+		bird.endingLevel = 2;
+		Assert.Equal(new[] { false, true, true, false }, Enumerable.Range(0, 4).Select(l => { M.currentLevel = l; return bird.IsAbleToBeUsed(); }));
+	}
+
+	[Fact]
+	public void AHouseOfOnlyATiledSpriteIsLaidByItsBounds() {
+		Fly();
+		House tiled = Engine.MakePrefab(Scenes.Make("Tiled", null, 0, 0, 3, 2, typeof(tk2dTiledSprite), typeof(House))).GetComponent<House>();
+		tiled.startingLevel = tiled.endingLevel = -1;
+		Houses.sharedHouses.startHousesRight = Houses.sharedHouses.startHousesLeft = new System.Collections.Generic.List<House> { tiled };
+		Travel(10);
+		House[] row = Houses.sharedHouses.houses.Where(h => h.GetComponent<tk2dTiledSprite>() != null).ToArray();
+		Assert.True(row.Length > 1);
+		Assert.All(row.Zip(row.Skip(1)), p => Assert.Equal(3, p.Second.transform.position.x - p.First.transform.position.x, 3));
+	}
+
+	[Fact]
 	public void SleighFollowsAndGiftsScoreOnceAChimneyAndDistanceRaisesTheLevel() {
 		Fly();
 		Transform sleigh = GameObject.Find("Sleigh").transform;

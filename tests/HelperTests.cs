@@ -89,6 +89,9 @@ public class HelperTests : GameTest {
 		Play("wait 1");
 		Assert.True(star.position.y < top - 1);
 		Assert.NotEqual(0, Find<Transform>("Spinner").rotation.eulerAngles.z);
+		while (star.localScale.x == 1) Engine.Step();
+		Play("wait 0.5");
+		Assert.InRange(star.localScale.x, 0.2f, 0.3f);
 		Play("wait 6");
 		Assert.True(star == null);
 	}
@@ -114,6 +117,15 @@ public class HelperTests : GameTest {
 		Input.ReleaseMouse();
 		Engine.Step();
 		Assert.Equal(1, clicks);
+
+		tk2dSprite sprite = Scenes.Make("TkButton", null, -3.5f, 1.5f, 1, 1, typeof(tk2dSprite), typeof(BoxCollider2D), typeof(SpriteButton)).GetComponent<tk2dSprite>();
+		Input.PressMouse(Camera.main.WorldToScreenPoint(sprite.transform.position));
+		Engine.Step();
+		Assert.Equal(new Color(0.75f, 0.75f, 0.75f), sprite.color);
+		Input.mousePosition = Vector3.zero;
+		Engine.Step();
+		Assert.Equal(Color.white, sprite.color);
+		Input.ReleaseMouse();
 	}
 
 	[Fact]

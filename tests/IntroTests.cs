@@ -36,6 +36,7 @@ public class IntroTests : GameTest {
 		Play("wait 5\ntap\nwait 6\ntap\nwait 1");
 		Assert.Contains(tilt, z => z != 0);
 		Assert.Null(elf.GetComponent<CharacterTalkShaker>());
+		Assert.Equal(Quaternion.identity, elf.transform.rotation);
 		Assert.Equal(new[] { ConversationalistStatus.Showing, ConversationalistStatus.Talking, ConversationalistStatus.WaitingForNewText,
 			ConversationalistStatus.Talking, ConversationalistStatus.Done, ConversationalistStatus.Hiding, ConversationalistStatus.Closed }, seen);
 		Assert.Equal(new[] { 4, 7 }, LabelLines());
