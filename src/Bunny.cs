@@ -87,7 +87,6 @@ public class Bunny : MonoBehaviour {
 		clothesOn = new List<GameObject>();
 		manager = Singleton<Manager>.Instance;
 		ScreenSizeDidChange(Screen.width, Screen.height, 0, 0);
-		Responsive.screenSizeDidChange += ScreenSizeDidChange;
 	
 		// Saved before anything changes it, so DoFly can restore thrust to this value on every
 		// press.
@@ -133,6 +132,7 @@ public class Bunny : MonoBehaviour {
 	/// Coroutines end when the object is deactivated, so every enable starts them again.
 	/// </summary>
 	void OnEnable () {
+		Responsive.screenSizeDidChange += ScreenSizeDidChange;
 		if (mode == BunnyMode.InGame) {
 			if (justCameInHouse) {
 				StartCoroutine(ResetJustCameInHouse());

@@ -103,9 +103,9 @@ public class Main : MonoBehaviour
             {
                 Soomla.Store.SoomlaStore.Initialize(new Soomla.Store.BunnyStore.BunnyStoreItems());
             }
-            catch(System.Exception)
+            catch(System.Exception e)
             {
-
+                Debug.Log(e.Message);
             }
         }
 

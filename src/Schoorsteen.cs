@@ -30,6 +30,7 @@ public class Schoorsteen : MonoBehaviour {
 	
 	void GoInHouse() {
     if (Manager.Instance.gameStatus == GameStatus.GameOver) {
+      StopAllCoroutines();
       return;
     }
     string houseScene = InHouse.IntToHouseName(goesToHouseNumber);

@@ -19,7 +19,7 @@ public class ScrollScript : MonoBehaviour {
 		if (animate) {
 			Vector2 offset = normalOffset;
 			
-			normalOffset.x -= Time.deltaTime*speed % modulo;
+			normalOffset.x = (normalOffset.x - Time.deltaTime*speed) % modulo;
 			
 			offset.x = normalOffset.x;
 			

@@ -36,7 +36,7 @@ public class Sleigh : MonoBehaviour {
     int len =  5;
     Vector2 size = new Vector2 (4, 3);
     Vector2 dir = new Vector2 (0.01f, 0.01f); // any direction... normalized or not
-    float dist = float.PositiveInfinity; //The max distance the box can travel
+    float dist = 0; //The max distance the box can travel
     int mask = 1 << 8;
     RaycastHit2D[] results = new RaycastHit2D[len]; //just allocate this once then reuse... saves garbage and the performance alloc cost
 

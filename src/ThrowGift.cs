@@ -8,6 +8,7 @@ public class ThrowGift : MonoBehaviour {
   public float force = 20f;
   public GameObject root;
   private float startTime;
+  private Vector3 startPosition;
   private float journeyLength;
   private Schoorsteen schoorsteen;
   private bool ready;
@@ -18,6 +19,7 @@ public class ThrowGift : MonoBehaviour {
     startMarker = transform;
     endMarker = schoorsteen.transform;
     startTime = Time.time;
+    startPosition = startMarker.position;
     journeyLength = Vector3.Distance(startMarker.position, endMarker.position);
     ready = true;
   }
@@ -31,7 +33,7 @@ public class ThrowGift : MonoBehaviour {
       float distCovered = (Time.time - startTime) * speed;
       float fracJourney = distCovered / journeyLength;
       Vector3 pos = transform.position;
-      Vector3 newPos = Vector3.Lerp (startMarker.position, endMarker.position, fracJourney);
+      Vector3 newPos = Vector3.Lerp (startPosition, endMarker.position, fracJourney);
       pos.x = newPos.x;
       pos.y = newPos.y;
       transform.position = pos;

@@ -11,7 +11,7 @@ public class Stretch2DSprite : MonoBehaviour {
 	private IEnumerator Check() {
 		Rect oldSE = new Rect();
 		while (true) {
-			Rect se = tk2dCamera.Instance.ScreenExtents;
+			Rect se = tk2dCamera.ScreenExtents;
 			if (oldSE != se) {
 				tk2dSprite sprite = GetComponent<tk2dSprite>();
 

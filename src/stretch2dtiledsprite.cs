@@ -17,9 +17,8 @@ public class Stretch2DTiledSprite : MonoBehaviour {
 			
 		if (stretchHeight) {
 			dimensions.y = tk2dCamera.Instance.ScreenExtents.yMax * 100;
+			dimensions.y -= margin.y;
 		}
-
-		dimensions.y -= margin.y;
 			
 		sprite.dimensions = dimensions;
 	}
