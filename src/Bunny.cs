@@ -255,20 +255,20 @@ public class Bunny : MonoBehaviour {
 				backdropColor.transform.position = new Vector3(backdropColor.transform.position.x, backdropColorOrigPos1.y + (Camera.main.transform.position.y * 0.2f), backdropColor.transform.position.z);
 			}
 			
-			Vector3 cl1Pos = topCloud1.transform.position;
-			cl1Pos.x = camPos.x;
-			cl1Pos.y = cl1OrigPos.y + (Camera.main.transform.position.y * 0.08f);
-			topCloud1.transform.position = cl1Pos;
+			Vector3 cloudPos = topCloud1.transform.position;
+			cloudPos.x = camPos.x;
+			cloudPos.y = cl1OrigPos.y + (Camera.main.transform.position.y * 0.08f);
+			topCloud1.transform.position = cloudPos;
 			
-			cl1Pos = topCloud2.transform.position;
-			cl1Pos.x = camPos.x;
-			cl1Pos.y = cl2OrigPos.y + (Camera.main.transform.position.y * 0.05f);
-			topCloud2.transform.position = cl1Pos;
+			cloudPos = topCloud2.transform.position;
+			cloudPos.x = camPos.x;
+			cloudPos.y = cl2OrigPos.y + (Camera.main.transform.position.y * 0.05f);
+			topCloud2.transform.position = cloudPos;
 			
-			cl1Pos = topCloudColor.transform.position;
-			cl1Pos.x = camPos.x;
-			cl1Pos.y = clColorOrigPos.y + (Camera.main.transform.position.y * 0.05f);
-			topCloudColor.transform.position = cl1Pos;
+			cloudPos = topCloudColor.transform.position;
+			cloudPos.x = camPos.x;
+			cloudPos.y = clColorOrigPos.y + (Camera.main.transform.position.y * 0.05f);
+			topCloudColor.transform.position = cloudPos;
 			
 			Camera.main.transform.position = camPos;
 		}
@@ -555,15 +555,15 @@ public class Bunny : MonoBehaviour {
 			Bounds bunBounds = gameObject.renderer.bounds;
 			Bounds enBounds = collision.collider.renderer.bounds;
 
-			float bunbB = bunBounds.max.x;
-			float enbB = enBounds.min.x;
+			float bunRight = bunBounds.max.x;
+			float enLeft = enBounds.min.x;
 
-			float bunTop = bunBounds.min.y;
-			float enTob = enBounds.max.y;
+			float bunBottom = bunBounds.min.y;
+			float enTop = enBounds.max.y;
 
-			float distXMax = Mathf.Abs(enbB - bunbB);
+			float distXMax = Mathf.Abs(enLeft - bunRight);
 			float howMuchOver = 0.25f;
-			if (distXMax < 0.05f && (bunTop < enTob-howMuchOver)) {
+			if (distXMax < 0.05f && (bunBottom < enTop-howMuchOver)) {
 				hitSound.ManagedPlay();
 				Singleton<Manager>.Instance.gameStatus = GameStatus.GameOver;
 			}

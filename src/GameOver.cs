@@ -28,14 +28,14 @@ public class GameOver : MonoBehaviour {
 		}
 		hiscoreMessage.text = "hiscore\n" + hiScore;
 		yield return new WaitForSeconds(4f);
-		Color cM = carrotMessage.color;
-		Color cMI = new Color(1,1,1,0);
-		while(cM.a > 0f){
-			cM.a -= 0.05f;
-			cMI.a += 0.05f;
-			scoreTm.color = cMI;
-			hiscoreMessage.color = cMI;
-			carrotMessage.color = cM;
+		Color carrotColor = carrotMessage.color;
+		Color scoreColor = new Color(1,1,1,0);
+		while(carrotColor.a > 0f){
+			carrotColor.a -= 0.05f;
+			scoreColor.a += 0.05f;
+			scoreTm.color = scoreColor;
+			hiscoreMessage.color = scoreColor;
+			carrotMessage.color = carrotColor;
 			yield return new WaitForSeconds(0.05f);
 		}
 	}

@@ -82,34 +82,34 @@ public class Houses : MonoBehaviour
         res.middleNormalHouses = new List<House>();
         res.coin = new List<House>();
             
-        foreach (House h_ in houses_)
+        foreach (House h in houses_)
         {
-            if (h_.IsAbleToBeUsed())
+            if (h.IsAbleToBeUsed())
             {
-                switch (h_.houseType)
+                switch (h.houseType)
                 {
                     case HouseType.Coin:
-                        res.coin.Add(h_);
+                        res.coin.Add(h);
                         break;
                     case HouseType.Normal:
-                        if (h_.totalAmountOfFuel > 0) 
+                        if (h.totalAmountOfFuel > 0) 
                         {
-                             res.fuel.Add(h_);     
+                             res.fuel.Add(h);     
                         }
                         else
                         {
-                            if (h_.prev.Count > 0 && h_.next.Count > 0)
+                            if (h.prev.Count > 0 && h.next.Count > 0)
                             {
-                                 res.middleNormalHouses.Add(h_);    
+                                 res.middleNormalHouses.Add(h);    
                             }
-                            res.normal.Add(h_); 
+                            res.normal.Add(h); 
                         }
                         break;
                     case HouseType.Schoorsteen:
-                        res.withSchoorsteen.Add(h_);
+                        res.withSchoorsteen.Add(h);
                         break;
                     case HouseType.Enemy:
-                        res.enemies.Add(h_);
+                        res.enemies.Add(h);
                         break;
                 }
             }

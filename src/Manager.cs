@@ -90,8 +90,7 @@ public class Manager : Singleton<Manager> {
 				chars[i] = valid[(int)(BitConverter.ToUInt32(data, 0) % (uint)valid.Length)];
 			}
 		}
-		string res = new string(chars);
-		return res;
+		return new string(chars);
 	}
 	
 
@@ -130,16 +129,14 @@ public class Manager : Singleton<Manager> {
 	
 	static public int CarrotCountForHouseName(string houseName,int level) {
 		try {
-			TextAsset sl = Resources.Load (houseName) as TextAsset;
-			Stream strm = new MemoryStream (sl.bytes);
-			XmlSerializer bfl = new XmlSerializer (typeof(BunnyHopSintInHouseLevel));
-			BunnyHopSintInHouseLevel bhsihl = bfl.Deserialize (strm) as BunnyHopSintInHouseLevel;
-			strm.Close ();
+			TextAsset levelFile = Resources.Load (houseName) as TextAsset;
+			Stream stream = new MemoryStream (levelFile.bytes);
+			XmlSerializer serializer = new XmlSerializer (typeof(BunnyHopSintInHouseLevel));
+			BunnyHopSintInHouseLevel houseLevel = serializer.Deserialize (stream) as BunnyHopSintInHouseLevel;
+			stream.Close ();
 			
 			
-			int carrot = bhsihl.carrotCountForLevel[Mathf.Min(level,bhsihl.carrotCountForLevel.Count-1)];
-			
-			return carrot;
+			return houseLevel.carrotCountForLevel[Mathf.Min(level,houseLevel.carrotCountForLevel.Count-1)];
 		} catch (Exception e) {
 			Debug.LogError(e);
 		}
@@ -237,7 +234,6 @@ public class Manager : Singleton<Manager> {
 	}
 	
 	public static void DrawBox(Vector2 origin, Vector2 size, Vector2 direction, float distance, int layer_mask, float duration, Color color) {
-		float angle = 0;
 		float x = size.x / 2;
 		float y = size.y / 2;
 		
@@ -255,22 +251,20 @@ public class Manager : Singleton<Manager> {
 		Vector2 endBotRight = new Vector2(end.x+x, end.y-y);
 
 
-		Color c = color;
+		Debug.DrawLine(originTopLeft, originTopRight, color, duration);
+		Debug.DrawLine(originTopRight, originBotRight, color, duration);
+		Debug.DrawLine(originBotRight, originBotLeft, color, duration);
+		Debug.DrawLine(originBotLeft, originTopLeft, color, duration);
 		
-		Debug.DrawLine(originTopLeft, originTopRight, c, duration);
-		Debug.DrawLine(originTopRight, originBotRight, c, duration);
-		Debug.DrawLine(originBotRight, originBotLeft, c, duration);
-		Debug.DrawLine(originBotLeft, originTopLeft, c, duration);
+		Debug.DrawLine(endTopLeft, endTopRight, color, duration);
+		Debug.DrawLine(endTopRight, endBotRight, color, duration);
+		Debug.DrawLine(endBotRight, endBotLeft, color, duration);
+		Debug.DrawLine(endBotLeft, endTopLeft, color, duration);
 		
-		Debug.DrawLine(endTopLeft, endTopRight, c, duration);
-		Debug.DrawLine(endTopRight, endBotRight, c, duration);
-		Debug.DrawLine(endBotRight, endBotLeft, c, duration);
-		Debug.DrawLine(endBotLeft, endTopLeft, c, duration);
-		
-		Debug.DrawLine(originTopLeft, endTopLeft, c, duration);
-		Debug.DrawLine(originTopRight, endTopRight, c, duration);
-		Debug.DrawLine(originBotLeft, endBotLeft, c, duration);
-		Debug.DrawLine(originBotRight, endBotRight, c, duration);
+		Debug.DrawLine(originTopLeft, endTopLeft, color, duration);
+		Debug.DrawLine(originTopRight, endTopRight, color, duration);
+		Debug.DrawLine(originBotLeft, endBotLeft, color, duration);
+		Debug.DrawLine(originBotRight, endBotRight, color, duration);
 		
 		
 		

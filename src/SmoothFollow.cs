@@ -41,10 +41,10 @@ public class SmoothFollow : MonoBehaviour {
 		
 		if (target.rigidbody != null && cam != null) {
 			float velocity = target.rigidbody.velocity.magnitude;
-			float zP = Mathf.Clamp01((velocity - minZoomSpeed) / (maxZoomSpeed - minZoomSpeed));
-			float z = Mathf.Lerp(1, maxZoomFactor, zP);
+			float zoomProgress = Mathf.Clamp01((velocity - minZoomSpeed) / (maxZoomSpeed - minZoomSpeed));
+			float zoom = Mathf.Lerp(1, maxZoomFactor, zoomProgress);
 			
-			cam.ZoomFactor = Mathf.MoveTowards(cam.ZoomFactor, z, 0.2f * Time.deltaTime);
+			cam.ZoomFactor = Mathf.MoveTowards(cam.ZoomFactor, zoom, 0.2f * Time.deltaTime);
 		}
 	}
 }

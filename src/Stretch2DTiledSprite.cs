@@ -39,17 +39,17 @@ public class Stretch2DTiledSprite : MonoBehaviour {
 
 	private IEnumerator Check() {
 		Rect oldSE = new Rect();
-		tk2dTiledSprite sprite = GetComponent<tk2dTiledSprite>();
-		tk2dSlicedSprite sprite2 = GetComponent<tk2dSlicedSprite>();
+		tk2dTiledSprite tiledSprite = GetComponent<tk2dTiledSprite>();
+		tk2dSlicedSprite slicedSprite = GetComponent<tk2dSlicedSprite>();
 
 		while (true) {
 			Rect se = tk2dCamera.Instance.ScreenExtents;
 
 			if (oldSE != se) {
-				if (sprite != null) {
-					Resize(sprite);
-				} else if (sprite2 != null) {
-					Resize(sprite2);
+				if (tiledSprite != null) {
+					Resize(tiledSprite);
+				} else if (slicedSprite != null) {
+					Resize(slicedSprite);
 				}
 			
 				oldSE = se;
