@@ -35,10 +35,8 @@ public class Bird : MonoBehaviour {
 		newPosition.y = Bunny.sharedBunny.groundPposition.y;
 		newPosition.x -= 2f;
 		
-		float maxY = newPosition.y;
 		float t = 0;
 		float maxT = 0.5f;
-		int stage = 0;
 		while(renderer.IsVisibleFrom(Camera.main)){
 			Vector3 pos = Vector3.Lerp(transform.position, newPosition, speed * Time.deltaTime);
 			transform.position = pos;
@@ -47,7 +45,6 @@ public class Bird : MonoBehaviour {
 			if(t > maxT){
 				newPosition.x -= maxT * 4;
 				maxT -= 0.05f;
-				stage++;
 				t = 0;
 			}
 			
@@ -84,8 +81,6 @@ public class Bird : MonoBehaviour {
 		
 		// hmm. detect bunny
 		Vector3 pos = transform.position;
-		Vector2 dir = new Vector2(-0.5f,-1f);
-		int costCeil = 10;
 		int layerMask = 1 << 13;
 		RaycastHit2D hit = Physics2D.CircleCast(pos, 1, new Vector2(0.1f,0.1f), 0.1f, layerMask);
 		

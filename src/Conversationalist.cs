@@ -75,7 +75,6 @@ public class Conversationalist : Singleton<Conversationalist> {
 
 		var lp = btnContinue.transform.localPosition;
 		lp.y -= 0.05f;
-		lp.x = lp.x;
 
 		var tp = new TweenParms().Prop("localPosition", lp)
 			.OnComplete(AnimTick2);
@@ -87,7 +86,6 @@ public class Conversationalist : Singleton<Conversationalist> {
 		
 		var lp = btnContinue.transform.localPosition;
 		lp.y += 0.05f;
-		lp.x = lp.x;
 		
 		var tp = new TweenParms().Prop("localPosition", lp)
 			.OnComplete(AnimTick1);

@@ -17,7 +17,7 @@ public class Drillboor : MonoBehaviour {
 	}
 	
 	IEnumerator Drill(){
-		Vector3 origPos = transform.transform.localPosition;
+		Vector3 origPos = transform.localPosition;
 		direction = DrillboorDirection.Left;
 		float shakeT = 0f;
 		float moveT = 0f;

@@ -111,8 +111,7 @@ public class Game : MonoBehaviour {
 	}
 	
 	void ShareNow(){
-		string message = null;
-		if(message == null) { message = "I helped Santa to bring "; }
+		string message = "I helped Santa to bring ";
 		message += manager.score;
 		message += " gifts!";
 		if(newHiscore){
@@ -149,7 +148,6 @@ public class Game : MonoBehaviour {
 	}	
 			
 	public static void DrawBox(Vector2 origin, Vector2 size, Vector2 direction, float distance, int layer_mask)	{
-		float angle = 0.0f;
 		float halfWidth = size.x*0.5f;
 		float halfHeight = size.y*0.5f;
 		

@@ -27,7 +27,6 @@ public class RelativePlacement : MonoBehaviour {
 		return size;
 	}
 	void UpdateSize () {
-		Camera camera = Camera.main;
 		Vector3 scale = transform.localScale;
 				
 		float lever = GetLever(useForWidth);

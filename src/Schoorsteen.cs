@@ -54,7 +54,6 @@ public class Schoorsteen : MonoBehaviour {
   IEnumerator SchoorsteenForce() {
     float force = 20;
     while (true) {
-      Vector2 vel = bunny.rigidbody2D.velocity;
       Vector3 forceV = (transform.position - bunny.transform.position).normalized * force * bunny.rigidbody2D.mass;
       bunny.rigidbody2D.AddForce(forceV);
       yield return new WaitForFixedUpdate();
@@ -91,7 +90,6 @@ public class Schoorsteen : MonoBehaviour {
     }
     if (collision.gameObject.tag == "Player") {
       bunny = collision.gameObject.GetComponent<Bunny> ();
-      Bounds bunnyBounds = bunny.gameObject.renderer.bounds;
       Bounds stBounds = this.gameObject.renderer.bounds;
       if (bunny.lastTouchedSchoorsteen != null && bunny.lastTouchedSchoorsteen == this) {
         return;

@@ -164,7 +164,7 @@ public class Shop : MonoBehaviour {
 	public void Show() {
 		gameObject.SetActive(true);
 		var param = new TweenParms ().Prop ("localScale", new Vector3 (1, 1, 1)).Ease (EaseType.EaseOutBounce).Delay(0.5f);
-		var tween = HOTween.To (transform, .5f, param);
+		HOTween.To (transform, .5f, param);
 	}
 
 	void HideComplete() {
@@ -173,7 +173,7 @@ public class Shop : MonoBehaviour {
 
 	public void Hide() {
 		var param = new TweenParms ().Prop ("localScale", new Vector3 (0, 1, 1)).Ease (EaseType.EaseOutBounce).OnComplete(HideComplete);
-		var tween = HOTween.To (transform, .5f, param);
+		HOTween.To (transform, .5f, param);
 	}
 
 }

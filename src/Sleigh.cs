@@ -42,21 +42,19 @@ public class Sleigh : MonoBehaviour {
 
     while (true) {
       if (manager.gameStatus == GameStatus.Playing) {
-        Vector3 pos = transform.position;
         Vector2 origin = new Vector2 (transform.position.x, transform.position.y);
-        int amountOfHits = Physics2D.BoxCastNonAlloc (origin, new Vector2(4, 3), 0f, dir, results, dist, mask); //returns int for # hits
+        int amountOfHits = Physics2D.BoxCastNonAlloc (origin, size, 0f, dir, results, dist, mask); //returns int for # hits
         for (int i = 0; i < amountOfHits; i++) {
           RaycastHit2D hit = results [i];
           if (hit.collider != null) {
             Schoorsteen schoorsteen = hit.collider.GetComponent<Schoorsteen> ();
             if (!schoorsteen.hasGift) {
-              Transform t = hit.transform;
               GameObject gift = Instantiate (throwGiftPrototype) as GameObject;
-              pos = transform.position;
+              Vector3 pos = transform.position;
               pos.z = -0.2f;
               ThrowGift giftScript = gift.GetComponent<ThrowGift> ();
               gift.transform.position = pos;
-              gift.gameObject.SetActive (true);
+              gift.SetActive (true);
               giftScript.ThrowIn (schoorsteen);
               schoorsteen.hasGift = true;
             }
