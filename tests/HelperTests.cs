@@ -1,4 +1,4 @@
-// J21-J24 and the issue-2 wrap rule: the Menu's alert, screen fitting, effects and helpers.
+// The Menu's alert, screen fitting, effects and helpers.
 using UnityEngine;
 using Xunit;
 

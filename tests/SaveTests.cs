@@ -1,4 +1,4 @@
-// J20, the save: kept across a restart (quit, then a new start on the same PlayerPrefs file) and
+// The save is kept across a restart (quit, then a new start on the same PlayerPrefs file) and
 // started afresh when its data can't be read.
 using System.Collections.Generic;
 using UnityEngine;
