@@ -149,8 +149,8 @@ public class Bunny : MonoBehaviour {
 	/// </summary>
 	IEnumerator CheckCarrotsYouCouldHave () {
 		int len = 5;
-		// Bits 8 and 12, the two layers handled below.
-		int mask = 256 | 4096;
+		// Layers 8 and 12, the two handled below.
+		int mask = 1 << 8 | 1 << 12;
 		Vector2 size = new Vector2(1.0f, 3.0f);
 		
 		RaycastHit2D[] results = new RaycastHit2D[len];

@@ -177,7 +177,7 @@ public class Conversationalist : Singleton<Conversationalist> {
 	/// relayout. The box width is set from the extents, capped at 156, and the label, buttons and
 	/// wrapped text are rebuilt.
 	/// </summary>
-	IEnumerator CheckScreenExtends() {
+	IEnumerator CheckScreenExtents() {
 		
 		Rect oldSE = new Rect(0.0f, 0.0f, 0.0f, 0.0f);
 		
@@ -228,7 +228,7 @@ public class Conversationalist : Singleton<Conversationalist> {
 			go.transform.parent = talkCam.transform;
 			textStyle = go.transform.GetComponent<ConversationalistBehaviour>().textStyle;
 			
-			StartCoroutine(CheckScreenExtends());
+			StartCoroutine(CheckScreenExtents());
 		}
 		
 	}

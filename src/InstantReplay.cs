@@ -103,7 +103,7 @@ public class InstantReplay : MonoBehaviour {
         HZIncentivizedAd.AdDisplayListener listener = 
                     delegate(string adState, string adTag)
                     {
-                        Singleton<Manager>.Instance. PostDefaultEvent("Instant Replay State " + adState);
+                        Singleton<Manager>.Instance.PostDefaultEvent("Instant Replay State " + adState);
                         if (adState.Equals("show")) {
                             Time.timeScale = 0;
                             AudioListener.volume = 0;
